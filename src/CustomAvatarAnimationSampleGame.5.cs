@@ -510,7 +510,7 @@ namespace TheNeverEndingGame
 
                 if (!GameManager.cameraZoomOut)
                     DrawNormEGunsBulletPick(modCrossHair, ship.World.Translation + ship.World.Forward, .35f, GetPickMat(),
-                        Matrix.Identity, 0, 0, 0, true,true);
+                        Matrix.Identity, 0, 0, 0, true,true, 0f);
 
 
                 graphics.GraphicsDevice.DepthStencilState = DepthStencilState.Default;

@@ -193,4 +193,11 @@ namespace TheNeverEndingGame
 
     public enum eeTreasure { Ore = 0x00, Silver, Gold };
     public enum eeTreasureState { InRock = 0x00, Falling, OnGround };
+
+    public enum TreasureData { BRONZE = (int)eeTreasure.Ore, SILVER = (int)eeTreasure.Silver, GOLD = (int)eeTreasure.Gold };
+
+    /// <summary>
+    /// Indices into JALRIFEN.upgradeLevels; COINS is the Large Backpack.
+    /// </summary>
+    public enum Upgrades { COINS = (int)eeJALRIFEN.LargeBackpack };
 }

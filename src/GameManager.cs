@@ -9,6 +9,31 @@ namespace TheNeverEndingGame
     public static class GameManager
     {
         /// <summary>
+        /// The values of currentGameState, numbered as eeGameStates. They are constants, not an
+        /// enum, because the game also compares the int with them directly.
+        /// </summary>
+        public static class GameState
+        {
+            public const int Init = (int)eeGameStates.StartScreen;
+            public const int TitleScreen = (int)eeGameStates.MainMenu;
+            public const int Begin = (int)eeGameStates.LevelLoad;
+            public const int Game = (int)eeGameStates.LevelActive;
+            public const int BATTLE_MODE = (int)eeGameStates.LevelActive;
+            public const int GoodBye = (int)eeGameStates.levelWrapUp;
+            public const int SaveDeviceMessage = (int)eeGameStates.saveLoadError;
+            public const int Instructions = (int)eeGameStates.How2Play;
+        }
+
+        /// <summary>
+        /// GAME is the state that loads the cavern in LMBeta.currentLevel (Begin), which travel and
+        /// "Load Last Save" go through.
+        /// </summary>
+        public static class possibleStates
+        {
+            public const int GAME = (int)eeGameStates.LevelLoad;
+        }
+
+        /// <summary>
         /// Restores life and mana to their current maxima and clears the score. Hit timers, level
         /// time and high-score flags are left untouched.
         /// </summary>

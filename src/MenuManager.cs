@@ -18,6 +18,14 @@ namespace TheNeverEndingGame
     /// </summary>
     class MenuManager
     {
+        /// <summary>
+        /// Sub-menu numbers, as in eeMMGameMenu. Constants, because currentSubMenu is an int.
+        /// </summary>
+        public static class Menu
+        {
+            public const int Instructions = (int)eeMMGameMenu.ShowControls;
+        }
+
         public int currentMenu = 0; //Primary menu selection
         public int currentSelection = 0; //Menu Selection UP/DOWN
         public int currentSubMenu = -1; //Sub Menu selection when -1 sub menu is not active
