@@ -261,6 +261,9 @@ namespace TheNeverEndingGame
             graphics.PreferredBackBufferHeight = 720;
 
             graphics.PreferMultiSampling = true;
+            // XNA took the samples the device offers; MonoGame asks for 32, which a device with
+            // fewer refuses, so ask for the Xbox 360's 4.
+            graphics.PreparingDeviceSettings += (sender, e) => e.GraphicsDeviceInformation.PresentationParameters.MultiSampleCount = 4;
 
 
             bloom = new BloomComponent(this);
