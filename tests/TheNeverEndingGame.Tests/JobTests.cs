@@ -107,7 +107,10 @@ public class JobTests
         {
             GamePlay play = IntoCavern();
             float jumpTop = 100;
-            play.Hold("LeftStickX", 1, 20).Frames(5)
+            play.Set("LeftStickX", 1).Frames(15)
+                .Do(() => Assert.Equal(4, play.Game.aniCurrent))
+                .Do(() => Assert.Contains(play.Field<Matrix[]>("avatarBones"), bone => bone != Matrix.Identity && bone != new Matrix()))
+                .Frames(5).Set("LeftStickX", 0).Frames(5)
                 .Do(() => Assert.True(Player(play).X > 22))
                 .Set("A", 1)
                 .Frames(15).Do(() => jumpTop = Player(play).Z).Set("A", 0)
