@@ -293,6 +293,8 @@ namespace TheNeverEndingGame
                 // The buffer is sized to exactly the current instance count. It is recreated only
                 // when it is too small, never when it is larger than needed.
                 instanceVertexBuffer = new DynamicVertexBuffer(GraphicsDevice, instanceVertexDeclaration, instances.Length, BufferUsage.WriteOnly);
+                // The parameter is a copy of the field: keep the new buffer for the next calls.
+                this.instanceVertexBuffer = instanceVertexBuffer;
             }
 
             // Transfer the latest instance transform matrices into the instanceVertexBuffer.

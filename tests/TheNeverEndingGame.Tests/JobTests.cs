@@ -97,6 +97,7 @@ public class JobTests
             Assert.NotEmpty(blocks.instancedLayer0);
             Assert.NotEmpty(blocks.instancedLayer4);
             Assert.All(play.Field<EnemyManager>("enemyManager").enemyGroups, group => Assert.NotNull(group));
+            Assert.NotNull(play.Field<Microsoft.Xna.Framework.Graphics.DynamicVertexBuffer>("instanceVertexBuffer"));
         });
     }
 
