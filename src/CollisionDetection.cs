@@ -48,8 +48,10 @@ namespace TheNeverEndingGame
                     {
                         Matrix mat2 = egn.matEnemes[enemIndex];
 
-                        //if within a 2.75 radius register a HIT
-                        if (CenterDistance.DistanceV(ematmat.Translation, playerMat.Translation) < 2.75f - powKludge && egn.enemiesAlive[enemIndex])
+                        //if within a 2.75 radius register a HIT; a hit earlier in this loop
+                        // starts the invulnerability, so one frame hurts only once.
+                        if (CenterDistance.DistanceV(ematmat.Translation, playerMat.Translation) < 2.75f - powKludge && egn.enemiesAlive[enemIndex]
+                            && GameManager.playerFramesSinceLastHit > GameManager.playerFramesInvul)
                         {
                             GameManager.ouchMod = .7f;
 

@@ -149,7 +149,7 @@ namespace TheNeverEndingGame
                         // plus offset.
                         world.Translation = camera.Position;
                         currentEffect.Parameters["World"].SetValue(Matrix.CreateScale(scale) * Matrix.CreateRotationY((rotate * 10f) + (rotateM / 3f) + count) * world * Matrix.CreateTranslation(ship.World.Forward + offset));
-                        matTrueFront = world * Matrix.CreateScale(scale) * Matrix.CreateTranslation(world.Forward * 2 + world.Right * 1 + world.Down * 0.6f);
+                        matTrueFront = Matrix.CreateScale(scale) * world * Matrix.CreateTranslation(world.Forward * 2 + world.Right * 1 + world.Down * 0.6f);
                     }
 
                     if (!isGun)
@@ -222,7 +222,7 @@ namespace TheNeverEndingGame
                         // This is the equipped variant: it applies no spin, so the item keeps a
                         // fixed orientation in front of the camera.
                         currentEffect.Parameters["World"].SetValue(Matrix.CreateScale(scale) * Matrix.CreateRotationY((0)) * world * Matrix.CreateTranslation(ship.World.Forward + offset));
-                        matTrueFront = world * Matrix.CreateScale(scale) * Matrix.CreateTranslation(world.Forward * 2 + world.Right * 1 + world.Down * 0.6f);
+                        matTrueFront = Matrix.CreateScale(scale) * world * Matrix.CreateTranslation(world.Forward * 2 + world.Right * 1 + world.Down * 0.6f);
                     }
 
                     if (!isGun)

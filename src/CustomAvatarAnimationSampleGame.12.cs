@@ -152,7 +152,6 @@ namespace TheNeverEndingGame
                 cameraDistance = 50f;
             else if (cameraDistance < 0)
                 cameraDistance = 0;
-            cameraDistance = .1f;
 
 
             // Arc is kept between -0.2π (-36°) and 0.5π (90°).

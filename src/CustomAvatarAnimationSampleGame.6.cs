@@ -18,7 +18,7 @@ namespace TheNeverEndingGame
             int j = 0;
             // The bound is inclusive, so currentTreasure is the index of the last used slot, not a
             // count.
-            while (j <= treasure.currentTreasure)
+            while (j <= treasure.currentTreasure && j < treasure.treasureAlive.Length)
             {
                 if (treasure.treasureAlive[j])
                 {
@@ -32,11 +32,12 @@ namespace TheNeverEndingGame
                 }
                 j++;
             }
-            // The pickaxe reuses gunModels[0] and sits at pick2Find until hasPick becomes true.
+            // The pickaxe reuses gunModels[0] and sits at pick2Find until hasPick becomes true. It
+            // is no treasure: it takes the scale and tint of an empty slot (size 0, the first type).
             if(!GameManager.hasPick)
             {
                 DrawNormTreasure(gunModels[0], (Matrix.Identity * Matrix.CreateTranslation(GameManager.pick2Find)), ship.world.Translation,
-                            treasure.treasureSize[j] / 100.0f + 0.1f, TreasureStatic.colorMods[treasure.treasureType[j]].ToVector4(), false, j);
+                            0.1f, TreasureStatic.colorMods[(int)TreasureData.BRONZE].ToVector4(), false, j);
             }
         }
         private void RemoveBlock()

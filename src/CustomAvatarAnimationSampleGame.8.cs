@@ -292,15 +292,16 @@ namespace TheNeverEndingGame
 					{
 						
 						// For the gun, the caller's translation is replaced by the camera
-						// position, so only the rotation part of world matters. The scale and
-						// offset below then place the gun relative to the viewer.
+						// position, so only the rotation part of world matters. The scale comes
+						// first, so it leaves that position as it is, and the offset below then
+						// places the gun relative to the viewer.
 						world.Translation = camera.Position;
-						effect.Parameters["World"].SetValue(world
-							* Matrix.CreateScale(scale) * Matrix.CreateTranslation((world.Forward * 16) + (world.Right * 1) + (world.Down * 0.6f)));
+						effect.Parameters["World"].SetValue(Matrix.CreateScale(scale) * world
+							* Matrix.CreateTranslation((world.Forward * 16) + (world.Right * 1) + (world.Down * 0.6f)));
 						// This is the same placement as the drawn gun but only 2 units forward. It
 						// is kept in a field so other code can read the gun's near front position.
-						matTrueFront = (world
-							* Matrix.CreateScale(scale) *  Matrix.CreateTranslation((world.Forward * 2) + (world.Right * 1) + (world.Down * 0.6f)));
+						matTrueFront = (Matrix.CreateScale(scale) * world
+							* Matrix.CreateTranslation((world.Forward * 2) + (world.Right * 1) + (world.Down * 0.6f)));
 					}
 
 					if (!isGun)

@@ -42,11 +42,11 @@ namespace TheNeverEndingGame
                         // world is a by-value copy, so this change stays inside the method. It
                         // still holds for every later mesh and effect in this call.
                         world.Translation = camera.Position;
-                        // Matrices multiply as row vectors, so the scale comes after world and
-                        // also scales the translation taken from the camera. For recoilCurrentB =
-                        // 0.3, the gun moves back 0.6 and right 0.2 on top of its fixed forward,
-                        // right and down offset.
-                        effect.Parameters["World"].SetValue(world * Matrix.CreateScale(scale) * Matrix.CreateTranslation(world.Forward * 2.0f + world.Right * 1.0f + world.Down * 0.6f + world.Backward * GameManager.recoilCurrentB * 2.0f + world.Right * GameManager.recoilCurrentB / 3.0f * 2.0f + gunManager.switchedOffset));
+                        // Matrices multiply as row vectors, so the scale comes before world and
+                        // leaves the translation taken from the camera as it is. For
+                        // recoilCurrentB = 0.3, the gun moves back 0.6 and right 0.2 on top of its
+                        // fixed forward, right and down offset.
+                        effect.Parameters["World"].SetValue(Matrix.CreateScale(scale) * world * Matrix.CreateTranslation(world.Forward * 2.0f + world.Right * 1.0f + world.Down * 0.6f + world.Backward * GameManager.recoilCurrentB * 2.0f + world.Right * GameManager.recoilCurrentB / 3.0f * 2.0f + gunManager.switchedOffset));
 
                         // This reads matTrueFront as it was last written by one of the other draw
                         // methods. Its value depends on which of them ran earlier in the frame.
@@ -137,11 +137,11 @@ namespace TheNeverEndingGame
                         world.Translation = camera.Position;
                         // Recoil moves this gun half as far as in DrawNormEGuns: recoilCurrentB =
                         // 0.3 moves it back 0.3 and right 0.1.
-                        effect.Parameters["World"].SetValue(world * Matrix.CreateScale(scale) * Matrix.CreateTranslation(world.Forward * 2.0f + world.Right * 1.0f + world.Down * 0.6f + world.Backward * GameManager.recoilCurrentB + world.Right * GameManager.recoilCurrentB / 3.0f + gunManager.switchedOffset));
+                        effect.Parameters["World"].SetValue(Matrix.CreateScale(scale) * world * Matrix.CreateTranslation(world.Forward * 2.0f + world.Right * 1.0f + world.Down * 0.6f + world.Backward * GameManager.recoilCurrentB + world.Right * GameManager.recoilCurrentB / 3.0f + gunManager.switchedOffset));
 
                         // matTrueFront leaves out recoil and switchedOffset. It gives a steady
                         // reference point that DrawNormEGuns copies into flashTrans.
-                        matTrueFront = world * Matrix.CreateScale(scale) * Matrix.CreateTranslation(world.Forward * 2.0f + world.Right * 1.0f + world.Down * 0.6f);
+                        matTrueFront = Matrix.CreateScale(scale) * world * Matrix.CreateTranslation(world.Forward * 2.0f + world.Right * 1.0f + world.Down * 0.6f);
                     }
                     if (!isGun)
                     {
@@ -224,7 +224,7 @@ namespace TheNeverEndingGame
 
                         // This stores the in-game gun pose, not the spinning menu pose, so
                         // matTrueFront stays the same across screens.
-                        matTrueFront = world * Matrix.CreateScale(scale) * Matrix.CreateTranslation(world.Forward * 2.0f + world.Right * 1.0f + world.Down * 0.6f);
+                        matTrueFront = Matrix.CreateScale(scale) * world * Matrix.CreateTranslation(world.Forward * 2.0f + world.Right * 1.0f + world.Down * 0.6f);
                     }
                     if (!isGun)
                     {
@@ -300,7 +300,7 @@ namespace TheNeverEndingGame
                         world.Translation = camera.Position;
                         // Same menu pose as DrawNormEGunsMenu, with the same spin and offsets.
                         effect.Parameters["World"].SetValue(Matrix.CreateScale(scale) * Matrix.CreateRotationY(90.0f + rotateM / 3.0f) * Matrix.CreateRotationZ(-45.0f) * world * Matrix.CreateTranslation(world.Forward * 8.0f + world.Left * 2.1f + world.Up * 1.2f + world.Backward * GameManager.recoilCurrentB + world.Right * GameManager.recoilCurrentB / 3.0f));
-                        matTrueFront = world * Matrix.CreateScale(scale) * Matrix.CreateTranslation(world.Forward * 2.0f + world.Right * 1.0f + world.Down * 0.6f);
+                        matTrueFront = Matrix.CreateScale(scale) * world * Matrix.CreateTranslation(world.Forward * 2.0f + world.Right * 1.0f + world.Down * 0.6f);
                     }
                     if (!isGun)
                     {

@@ -254,6 +254,8 @@ namespace TheNeverEndingGame
                     spawnSquadNow = false;
                 }
 
+                // The squad is gathered again each frame, so a slot that stays dead is queued once.
+                spawnCountSquad = 0;
                 foreach (Matrix m in enemiesMat)
                 {
 

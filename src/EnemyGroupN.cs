@@ -62,14 +62,16 @@ namespace TheNeverEndingGame
         public int runTimeLimit=20;
 
         private Random ranFactor = new Random();
-        //Movment Direction
-        float currentDirection =0, lastDirection=0;
-        bool isFrozen = false;
+        //Movment Direction, kept for each enemy
+        float[] currentDirection;
+        float lastDirection=0;
+        bool[] isFrozen;
         /// <summary>
-        /// Once set, the freeze lasts until freezeTimeCurrent passes 45, which is 46 counted passes
-        /// through the loop.
+        /// Once set, an enemy's freeze lasts until its freezeTimeCurrent passes 45, which is 46
+        /// frames.
         /// </summary>
-        int freezeDelay = 45, freezeTimeCurrent=0;
+        int freezeDelay = 45;
+        int[] freezeTimeCurrent;
 
         public enum eeDirections
         {
@@ -108,6 +110,10 @@ namespace TheNeverEndingGame
             inRunMode = new bool[_numEnemies];
             runTimeCurrent = new int[_numEnemies];
             timeStuck = new int[_numEnemies];
+
+            currentDirection = new float[_numEnemies];
+            isFrozen = new bool[_numEnemies];
+            freezeTimeCurrent = new int[_numEnemies];
 
             enemyType = _enemyType;
             enemySize = _enemySize;
@@ -291,9 +297,9 @@ namespace TheNeverEndingGame
                 levelGrids[countO].FindGridIDALL(matEnemes[countO].Translation, 4.5f, 1.75f);
                 levelGrids[countO].CompareAll(matEnemes[countO].Translation, levelMatCol, 2.5f, 3.5f);
 
-                // The direction from the previous enemy or frame is saved. A change of side below
+                // This enemy's direction from the previous frame is saved. A change of side below
                 // triggers the freeze instead of a turn.
-                lastDirection = currentDirection;
+                lastDirection = currentDirection[countO];
                 #endregion
 
                 #region Look At And Move Towards Player
@@ -332,13 +338,13 @@ namespace TheNeverEndingGame
                 float leftDis = CenterDistance.DistanceV(matEnemes[countO].Left, -delta);
                 float rightDis = CenterDistance.DistanceV(matEnemes[countO].Right, -delta);
 
-                if (isFrozen)
+                if (isFrozen[countO])
                 {
-                    freezeTimeCurrent++;
-                    if (freezeTimeCurrent > freezeDelay)
+                    freezeTimeCurrent[countO]++;
+                    if (freezeTimeCurrent[countO] > freezeDelay)
                     {
-                        isFrozen = false;
-                        freezeTimeCurrent = 0;
+                        isFrozen[countO] = false;
+                        freezeTimeCurrent[countO] = 0;
                     }
                 }
                 // Both vectors are unit length, so dist runs from 0 to 2. Above 1.95 the two face
@@ -357,22 +363,22 @@ namespace TheNeverEndingGame
 
                 if (leftDis >= rightDis)
                 {
-                    currentDirection = 1;
-                    if(lastDirection == currentDirection && !isFrozen)
+                    currentDirection[countO] = 1;
+                    if(lastDirection == currentDirection[countO] && !isFrozen[countO])
                         rotateAmount[countO] -= rotationAmount;
                     else
                     {
-                        isFrozen = true;
+                        isFrozen[countO] = true;
                     }
                 }
                 else
                 {
-                    currentDirection = 0;
-                    if (lastDirection == currentDirection && !isFrozen)
+                    currentDirection[countO] = 0;
+                    if (lastDirection == currentDirection[countO] && !isFrozen[countO])
                         rotateAmount[countO] += rotationAmount;
                     else
                     {
-                        isFrozen = true;
+                        isFrozen[countO] = true;
                     }
                 }
                 #endregion

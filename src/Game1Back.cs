@@ -117,8 +117,10 @@ namespace TheNeverEndingGame
             {
                 // moveSmall advances once per instance, not per frame: 100 instances add .01 each
                 // frame. This spreads the copies along a circle of radius 100 units before
-                // scaling.
+                // scaling. It wraps after one turn (9 * moveSmall = 2 Pi), so it stays small enough
+                // for the step to count.
                 moveSmall += .0001f;
+                if (moveSmall > MathHelper.TwoPi / 9) moveSmall -= MathHelper.TwoPi / 9;
                 // Translation is applied before the scale, so the radius-100 circle shrinks to 2.5
                 // world units.
                 instanceTransforms[count] = Matrix.Identity * Matrix.CreateTranslation(new Vector3((float)System.Math.Cos(moveSmall * 9) * 100, (float)System.Math.Sin(moveSmall * 9) * 100, 0)) * Matrix.CreateScale(.025f);

@@ -336,10 +336,9 @@ namespace TheNeverEndingGame
                         spellActive = false;
                     }
 
-                    if (inputManager.LTDown == true)
-                    {
-                        spellActiveCBullet[currentBullet] = true;
-                    }
+                    // Only a shot paid for with mana is enchanted; any other shot clears the flag
+                    // that a reused slot may still hold.
+                    spellActiveCBullet[currentBullet] = inputManager.LTDown == true && hadEnoughManaB4Shot == true;
 
                     currentClip--;
                     if (currentClip < 0)

@@ -282,7 +282,9 @@ namespace TheNeverEndingGame
                     this.MenuLRCycle(runeM.numRuneTypesOwned);
                     // The rune is chosen by the list index; equipping then returns the cursor to
                     // the slot that was being filled.
-                    if (inputManager.APressed) { inputManager.APressed = false; runeM.EquipRune(runeM.slot2Equip, runeM.runesIDDisplay[currentSelection],false); //false means don't play the Fanfare song if player unlocks runes in ruins
+                    // As in the inventory, the count guard keeps an empty list from indexing
+                    // runesIDDisplay.
+                    if (inputManager.APressed) { inputManager.APressed = false; if (runeM.numRuneTypesOwned > 0) runeM.EquipRune(runeM.slot2Equip, runeM.runesIDDisplay[currentSelection],false); //false means don't play the Fanfare song if player unlocks runes in ruins
                         runeM.equipNow = false; currentSelection = runeM.slot2Equip;  runeM.runDisplayOffset = 0;
                     }
                     //IF B PRESSED BACK TO RUNE SLOTS

@@ -32,6 +32,9 @@ namespace TheNeverEndingGame
             settings.MinVerticalVelocity = 0;
             settings.MaxVerticalVelocity = 0;
 
+            // Nor do they take the emitter's velocity.
+            settings.EmitterVelocitySensitivity = 0;
+
 
             // Min and max are equal, giving one fixed bluish tint at high alpha.
             settings.MinColor = new Color(175, 175, 255, 225);

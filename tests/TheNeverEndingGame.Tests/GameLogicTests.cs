@@ -1,3 +1,4 @@
+using System;
 using Microsoft.Xna.Framework;
 using TheNeverEndingGame;
 using Xunit;
@@ -114,5 +115,85 @@ public class GameLogicTests
         Assert.Equal(150, GameManager.TOSAVE_highscore);
         JALRIFEN.upgradeLevels[2] = 0;
         GameManager.isPaused = false;
+    }
+
+    [Fact]
+    public void TwoGhostsTouchingThePlayerInOneFrameHurtOnce()
+    {
+        GameManager.ResetPlayer();
+        GameManager.godMode = false;
+        LMBeta.currentLevel = 0;
+        EnemyManager enemies = new EnemyManager(2);
+        for (int i = 0; i < 2; i++)
+        {
+            enemies.enemyGroups[i] = new EnemyGroupN(1, 0, 2.5f, 0.4f, 2f, 0.1f, 10f, 80f, 10f);
+            enemies.enemyGroups[i].SpawnEnemies(Matrix.Identity);
+            enemies.enemyGroups[i].matEnemes[0] = Matrix.CreateTranslation(10, 4, 10);
+        }
+        GameManager.playerFramesSinceLastHit = 100;
+        GameManager.timeSinceLvlStart = 5;
+        CollisionDetection.PlayerVEnemy(enemies, Matrix.CreateTranslation(10, 4, 11), 0, new RuneManager());
+        Assert.Equal(100 - 13, GameManager.playerLife);
+    }
+
+    [Fact]
+    public void GhostsOnEitherSideOfThePlayerEachTurnTowardIt()
+    {
+        JALRIFEN.FUCKSHITUP = false;
+        EnemyGroupN group = new EnemyGroupN(2, 0, 2.5f, 0.4f, 2f, 0.1f, 10f, 80f, 10f);
+        group.SpawnEnemies(Matrix.Identity);
+        group.matEnemes[0] = Matrix.CreateTranslation(40, 4, 50);
+        group.matEnemes[1] = Matrix.CreateTranslation(60, 4, 50);
+        Matrix[] levelMat = new Matrix[GameManager.maxLevelSize];
+        for (int i = 0; i < 90; i++)
+            group.UpdateEnemies(Matrix.CreateTranslation(200, 2, 200), 1 / 60f, levelMat, new Gun(0, GunStatic.DATA_FROM_LOAD_B), new Loot(2), new RuneManager());
+        Assert.All(group.rotateAmount, angle => Assert.NotEqual(0f, angle));
+    }
+
+    [Fact]
+    public void ASquadRespawnsDistinctDeadSlots()
+    {
+        EnemyGroup group = new EnemyGroup(5, 1, 1, 10, 10, 0, 0, 1, 0, false, 2, 0.5f, 1);
+        group.enemiesActive = true;
+        GameTime second = new GameTime(TimeSpan.Zero, TimeSpan.FromSeconds(1));
+        group.UpdateEnemies(null, Matrix.Identity, second, 0);
+        group.enemiesAlive[3] = false;
+        group.UpdateEnemies(null, Matrix.Identity, second, 0);
+        group.UpdateEnemies(null, Matrix.Identity, second, 0);
+        Assert.All(group.enemiesAlive, Assert.True);
+    }
+
+    [Fact]
+    public void OnlyAShotPaidForWithManaIsEnchanted()
+    {
+        Gun gun = new Gun(0, GunStatic.DATA_FROM_LOAD_B);
+        InputManager input = new InputManager();
+        input.LTDown = input.RTDown = true;
+        Matrix[] levelMat = new Matrix[GameManager.maxLevelSize];
+        GameManager.playerMana = 0;
+        while (gun.currentBullet == 0)
+            gun.Update(input, Matrix.Identity, new LevelGrid(), levelMat, true);
+        GameManager.playerMana = 100;
+        while (gun.currentBullet == 1)
+            gun.Update(input, Matrix.Identity, new LevelGrid(), levelMat, true);
+        Assert.False(gun.spellActiveCBullet[0]);
+        Assert.True(gun.spellActiveCBullet[1] && GameManager.playerMana < 100);
+    }
+
+    [Fact]
+    public void EquippingARuneWithNoneOwnedOnlyClosesTheList()
+    {
+        MenuManager menu = new MenuManager();
+        RuneManager runes = new RuneManager();
+        InputManager input = new InputManager();
+        GameManager.menuVisible = true;
+        menu.currentMenu = 1;
+        menu.menuActive = true;
+        menu.currentSubMenu = 2;
+        runes.equipNow = true;
+        input.upPressed = input.APressed = true;
+        menu.Update(input, new GunManager(), runes);
+        GameManager.menuVisible = false;
+        Assert.False(runes.equipNow);
     }
 }

@@ -59,6 +59,9 @@ public class JobTests
                 .Play();
             Assert.NotNull(play.Field<AvatarRenderer>("avatarRenderer"));
             Assert.True(GameManager.savingEnabled);
+            // The avatar view was set up at the default camera distance, 25 up and 25 back.
+            Vector3 eye = Matrix.Invert(play.Field<Matrix>("view")).Translation;
+            Assert.Equal(25 * MathF.Sqrt(2), Vector3.Distance(eye, new Vector3(0, 4, 0)), 1);
         });
     }
 
@@ -146,6 +149,10 @@ public class JobTests
                 })
                 .Set("LeftStickY", -1).Press("X").Frames(40).Set("LeftStickY", 0)
                 .Until(() => Player(play).Z > 39)
+                // The pickaxe is drawn while the player lacks it, also with every treasure slot used.
+                .Do(() => GameManager.hasPick = false)
+                .Do(() => play.Field<Treasure>("treasure").currentTreasure = TreasureStatic.MAX_TREASURE)
+                .Frames(3)
                 .Play();
             InstancedModelManager blocks = play.Field<InstancedModelManager>("IMM");
             Assert.Equal(new Color(0, 0, 0, 255), blocks.colorArray[10 * 100 + 12]);
