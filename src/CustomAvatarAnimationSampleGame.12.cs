@@ -435,15 +435,14 @@ namespace TheNeverEndingGame
             if (container.FileExists(filename))
                 container.DeleteFile(filename);
 
-            Stream stream = container.CreateFile(filename);
+            // The stream is closed before the container is disposed, also when writing fails.
+            using (container)
+            using (Stream stream = container.CreateFile(filename))
+            {
+                XmlSerializer serializer = new XmlSerializer(typeof(SaveGameData));
 
-            XmlSerializer serializer = new XmlSerializer(typeof(SaveGameData));
-
-            serializer.Serialize(stream, data);
-
-            // The stream is closed before the container is disposed.
-            stream.Close();
-            container.Dispose();
+                serializer.Serialize(stream, data);
+            }
 
                 GameManager.saveGameNow = false;
                 GameManager.loadGameNow = false;
@@ -484,8 +483,11 @@ namespace TheNeverEndingGame
 
                 XmlSerializer serializer = new XmlSerializer(typeof(SaveGameData));
 
-                // Fields absent from the file keep their defaults of 0 or false.
-                SaveGameData data = (SaveGameData)serializer.Deserialize(stream);
+                // Fields absent from the file keep their defaults of 0 or false. A damaged file
+                // throws here, after the stream and the container are closed.
+                SaveGameData data;
+                try { data = (SaveGameData)serializer.Deserialize(stream); }
+                catch { stream.Close(); container.Dispose(); throw; }
 
 
 // LOAD THE GAME VARS

@@ -48,10 +48,12 @@ namespace TheNeverEndingGame
 					effect.Parameters["Projection"].SetValue(camera.Projection);
 
 		
+					// Outside battle the light is mirrored, the same for every effect.
+					float lightSign = 1.0f;
 					if (GameManager.currentGameState != GameManager.GameState.BATTLE_MODE)
-						lightPosition = -lightPosition;
+						lightSign = -1.0f;
 			
-					effect.Parameters["LightPosition"].SetValue(lightPosition);
+					effect.Parameters["LightPosition"].SetValue(lightPosition * lightSign);
 
 					float cliffMOD = 1.0f;
 					if (GameManager.currentGameState == GameManager.GameState.BATTLE_MODE)
@@ -141,10 +143,12 @@ namespace TheNeverEndingGame
 					effect.Parameters["Projection"].SetValue(camera.Projection);
 
 
+					// Outside battle the light is mirrored, the same for every effect.
+					float lightSign = 1.0f;
 					if (GameManager.currentGameState != GameManager.GameState.BATTLE_MODE)
-						lightPosition = -lightPosition;
+						lightSign = -1.0f;
 					
-					effect.Parameters["LightPosition"].SetValue(lightPosition);
+					effect.Parameters["LightPosition"].SetValue(lightPosition * lightSign);
 					effect.Parameters["AmbientLightColor"].SetValue(new Vector4(0.0f, 0.0f, 0.0f, 1.0f));
 					
 					float cliffMOD = 1.0f;
@@ -200,10 +204,12 @@ namespace TheNeverEndingGame
 					effect.Parameters["Projection"].SetValue(camera.Projection);
 
 
+					// Outside battle the light is mirrored, the same for every effect.
+					float lightSign = 1.0f;
 					if (GameManager.currentGameState != GameManager.GameState.BATTLE_MODE)
-						lightPosition = -lightPosition;
+						lightSign = -1.0f;
 
-					effect.Parameters["LightPosition"].SetValue(lightPosition);
+					effect.Parameters["LightPosition"].SetValue(lightPosition * lightSign);
 					effect.Parameters["LightColor"].SetValue(new Vector4(1.0f, 1.0f, 1.0f, 1.0f));
 					// colorMod is added to a dark negative base. A colorMod of (0.75, 0.5, 0.5, 0)
 					// brings the ambient colour to exactly zero.

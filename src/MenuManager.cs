@@ -221,9 +221,7 @@ namespace TheNeverEndingGame
                     if (inputManager.APressed) { inputManager.APressed = false;
                         runeM.equipNow = true; currentSelection = 0;  runeM.runDisplayOffset = 0;
                     }
-                    // X clears APressed rather than XPressed, so the X press is still set when
-                    // later code in this frame reads it.
-                    if (inputManager.XPressed) { inputManager.APressed = false;
+                    if (inputManager.XPressed) { inputManager.XPressed = false;
                         // A value of -1 marks an empty slot, so empty slots are skipped.
                         if (!(runeM.equippedRunes[currentSelection] == -1))runeM.UnEquipRune(currentSelection);
                     }  //Unequips Equipped Rune at LOCATIONTOEQUIP

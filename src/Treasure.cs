@@ -47,6 +47,8 @@ namespace TheNeverEndingGame
         public void Reset()
         {
             currentTreasure = 0;
+            // The slots are reused from 0, so no treasure of the last round stays collectable.
+            Array.Clear(treasureAlive, 0, treasureAlive.Length);
         }
 
         public void SpawnTreasure(Matrix spawnMat)
