@@ -145,8 +145,11 @@ public class GameLogicTests
         group.matEnemes[0] = Matrix.CreateTranslation(40, 4, 50);
         group.matEnemes[1] = Matrix.CreateTranslation(60, 4, 50);
         Matrix[] levelMat = new Matrix[GameManager.maxLevelSize];
+        Gun gun = new Gun(0, GunStatic.DATA_FROM_LOAD_B);
+        Loot loot = new Loot(2);
+        RuneManager runes = new RuneManager();
         for (int i = 0; i < 90; i++)
-            group.UpdateEnemies(Matrix.CreateTranslation(200, 2, 200), 1 / 60f, levelMat, new Gun(0, GunStatic.DATA_FROM_LOAD_B), new Loot(2), new RuneManager());
+            group.UpdateEnemies(Matrix.CreateTranslation(200, 2, 200), 1 / 60f, levelMat, gun, loot, runes);
         Assert.All(group.rotateAmount, angle => Assert.NotEqual(0f, angle));
     }
 
@@ -170,12 +173,13 @@ public class GameLogicTests
         InputManager input = new InputManager();
         input.LTDown = input.RTDown = true;
         Matrix[] levelMat = new Matrix[GameManager.maxLevelSize];
+        LevelGrid grid = new LevelGrid();
         GameManager.playerMana = 0;
         while (gun.currentBullet == 0)
-            gun.Update(input, Matrix.Identity, new LevelGrid(), levelMat, true);
+            gun.Update(input, Matrix.Identity, grid, levelMat, true);
         GameManager.playerMana = 100;
         while (gun.currentBullet == 1)
-            gun.Update(input, Matrix.Identity, new LevelGrid(), levelMat, true);
+            gun.Update(input, Matrix.Identity, grid, levelMat, true);
         Assert.False(gun.spellActiveCBullet[0]);
         Assert.True(gun.spellActiveCBullet[1] && GameManager.playerMana < 100);
     }
