@@ -11,7 +11,6 @@ namespace TheNeverEndingGame
     using Microsoft.Xna.Framework.Input;
     using Microsoft.Xna.Framework.Media;
 
-    using Microsoft.Xna.Framework.Avatar;
     using Microsoft.Xna.Framework.GamerServices;
     using Microsoft.Xna.Framework.Storage;
 

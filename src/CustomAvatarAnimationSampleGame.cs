@@ -10,7 +10,7 @@ using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Media;
 using Microsoft.Xna.Framework.Storage;
-using AvatarCustomAnimation;
+using CustomAvatarAnimation;
 #endregion
 
 namespace TheNeverEndingGame

@@ -6,7 +6,7 @@ using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 
-using AvatarCustomAnimation;
+using CustomAvatarAnimation;
 
 using Microsoft.Xna.Framework.Input.Touch;
 #endregion

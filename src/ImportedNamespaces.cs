@@ -1,5 +1,3 @@
-// Namespaces that some files import but that hold none of the types they use; they stay empty so
+// A namespace that one file imports but that holds none of the types it uses; it stays empty so
 // that no name becomes ambiguous.
-namespace AvatarCustomAnimation { }
-namespace Microsoft.Xna.Framework.Avatar { }
 namespace PhysicsTest { }

@@ -1,4 +1,4 @@
-using AvatarCustomAnimation;
+using CustomAvatarAnimation;
 
 namespace TheNeverEndingGame
 {
