@@ -15,7 +15,7 @@ namespace TheNeverEndingGame
         public Matrix[] matDrawFinal;
         public float[] rotateAmount;
         /// <summary>
-        /// Stored here for other code to read; the shown methods never use it.
+        /// Stored here for CollisionDetection to read as the damage a touch does; this class never uses it.
         /// </summary>
         public float attackPower=0;
 

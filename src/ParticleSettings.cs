@@ -20,7 +20,7 @@ namespace TheNeverEndingGame
     public class ParticleSettings
     {
         /// <summary>
-        /// Null by default; both systems shown set it to "smoke".
+        /// Null by default; every particle system sets it.
         /// </summary>
         public string TextureName = null;
 

@@ -1,6 +1,6 @@
 using System.Text;
 
-// Writes MGFX v10 OpenGL effect blobs (layout: shared/spec/xnb-formats.md §5) from hand-written GLSL.
+// Writes MGFX v10 OpenGL effect blobs (the layout MonoGame's Effect reads) from hand-written GLSL.
 // Uniform #defines, attributes, samplers and posFixup are generated from the records so they always match.
 sealed class Mgfx
 {

@@ -95,7 +95,7 @@ static class Program
         });
     }
 
-    // 100x100 maps (colour codes: shared/spec/content.md §4), read from PNG and written opaque.
+    // 100x100 maps (colour codes as the game's level load reads them), read from PNG and written opaque.
     static void Levels()
     {
         for (int n = 1; n <= 10; n++)
@@ -188,7 +188,7 @@ static class Program
         Anim("Faint", 1f, faint);
     }
 
-    // Reader: CustomAvatarAnimation.CustomAvatarAnimationDataReader (game assembly); payload per the lead's format.
+    // Reader: CustomAvatarAnimation.CustomAvatarAnimationDataReader (game assembly); payload as that reader reads it.
     static void Anim(string name, float length, List<(float T, int Bone, float[] M)> keys) =>
         Xnb.Write(name, new[] { "CustomAvatarAnimation.CustomAvatarAnimationDataReader, TheNeverEndingGame" }, 0, w =>
         {

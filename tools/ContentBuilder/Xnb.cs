@@ -1,6 +1,6 @@
 using System.Numerics;
 
-// XNB container and the asset payloads (layouts: shared/spec/xnb-formats.md).
+// XNB container and the asset payloads (the layouts MonoGame's content readers take).
 static class Xnb
 {
     public const string C = "Microsoft.Xna.Framework.Content.";
