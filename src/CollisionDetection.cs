@@ -44,13 +44,13 @@ namespace TheNeverEndingGame
                 foreach (EnemyGroupN egn in eM.enemyGroups)
                 {
                     int enemIndex = 0;
-                    foreach (Matrix ematmat in egn.matEnemes)
+                    foreach (Matrix matEnemy in egn.matEnemes)
                     {
                         Matrix mat2 = egn.matEnemes[enemIndex];
 
                         //if within a 2.75 radius register a HIT; a hit earlier in this loop
                         // starts the invulnerability, so one frame hurts only once.
-                        if (CenterDistance.DistanceV(ematmat.Translation, playerMat.Translation) < 2.75f - powKludge && egn.enemiesAlive[enemIndex]
+                        if (CenterDistance.DistanceV(matEnemy.Translation, playerMat.Translation) < 2.75f - powKludge && egn.enemiesAlive[enemIndex]
                             && GameManager.playerFramesSinceLastHit > GameManager.playerFramesInvul)
                         {
                             GameManager.ouchMod = .7f;

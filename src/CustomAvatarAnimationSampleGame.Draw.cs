@@ -337,12 +337,12 @@ namespace TheNeverEndingGame
 
                     int tempi = 0;
 
-                    bool DoSpawnBulit = false;
-                    bool DoSpawnBulit_BLUE = false;
-                    bool DoSpawnBulit_RED = false;
+                    bool doLayer0 = false;
+                    bool doLayer1 = false;
+                    bool doLayer2 = false;
 
-                    bool DoSpawnBulit_PURPLE = false;
-                    bool DoSpawnBulit_YELLOW = false;
+                    bool doLayer3 = false;
+                    bool doLayer4 = false;
 
 
                     int index0 = 0;
@@ -356,12 +356,12 @@ namespace TheNeverEndingGame
                     // over the map.
                     while ((tempi < GameManager.maxLevelSize && IMM.drawOnce == true) || (tempi < GameManager.maxLevelSize && IMM.reCalcLevel == true))
                     {
-                        DoSpawnBulit = false;
-                        DoSpawnBulit_BLUE = false;
-                        DoSpawnBulit_RED = false;
+                        doLayer0 = false;
+                        doLayer1 = false;
+                        doLayer2 = false;
 
-                        DoSpawnBulit_PURPLE = false;
-                        DoSpawnBulit_YELLOW = false;
+                        doLayer3 = false;
+                        doLayer4 = false;
 
                         modUD = 1;
                         float modY = 0;
@@ -373,21 +373,21 @@ namespace TheNeverEndingGame
                         // 100 together. Each of those layers then gets its own instance at that
                         // cell.
                         if (IMM.colorArray[tempi].R == 100)
-                            DoSpawnBulit = true;
+                            doLayer0 = true;
                         if (IMM.colorArray[tempi].G == 100)
-                            DoSpawnBulit_BLUE = true;
+                            doLayer1 = true;
                         if (IMM.colorArray[tempi].B == 100)
-                            DoSpawnBulit_RED = true;
+                            doLayer2 = true;
                         if (IMM.colorArray[tempi].R == 255)
-                            DoSpawnBulit_PURPLE = true;
+                            doLayer3 = true;
                         if (IMM.colorArray[tempi].G == 255)
-                            DoSpawnBulit_YELLOW = true;
+                            doLayer4 = true;
 
-                        if (DoSpawnBulit)
+                        if (doLayer0)
                         {
                             IMM.instancedLayer0[index0] = Matrix.Identity * Matrix.CreateTranslation(new Vector3(moveX, modLev, moveZ)) * Matrix.CreateScale(2); ;
                         }
-                        if (DoSpawnBulit_BLUE)
+                        if (doLayer1)
                         {
                             IMM.instancedLayer1[index1] = Matrix.Identity * Matrix.CreateTranslation(new Vector3(moveX, modLev, moveZ)) * Matrix.CreateScale(2);
                             // Treasure spawns only on the first build, while drawOnce is set. A
@@ -398,15 +398,15 @@ namespace TheNeverEndingGame
                                 treasure.SpawnTreasure(Matrix.Identity * Matrix.CreateTranslation(new Vector3(moveX, modLev + 2, moveZ)) * Matrix.CreateScale(2));
                             }
                         }
-                        if (DoSpawnBulit_RED)
+                        if (doLayer2)
                         {
                             IMM.instancedLayer2[index2] = Matrix.Identity * Matrix.CreateTranslation(new Vector3(moveX, modLev, moveZ)) * Matrix.CreateScale(2);
                         }
-                        if (DoSpawnBulit_PURPLE)
+                        if (doLayer3)
                         {
                             IMM.instancedLayer3[index3] = Matrix.Identity * Matrix.CreateTranslation(new Vector3(moveX, modLev, moveZ)) * Matrix.CreateScale(2);
                         }
-                        if (DoSpawnBulit_YELLOW)
+                        if (doLayer4)
                         {
                             IMM.instancedLayer4[index4] = Matrix.Identity * Matrix.CreateTranslation(new Vector3(moveX, modLev, moveZ)) * Matrix.CreateScale(2);
                         }
@@ -423,15 +423,15 @@ namespace TheNeverEndingGame
                         // Each layer index advances only after its slot is written. Every
                         // instancedLayer array must therefore be at least as long as the number of
                         // matching pixels in the map.
-                        if (DoSpawnBulit)
+                        if (doLayer0)
                             index0++;
-                        if (DoSpawnBulit_BLUE)
+                        if (doLayer1)
                             index1++;
-                        if (DoSpawnBulit_RED)
+                        if (doLayer2)
                             index2++;
-                        if (DoSpawnBulit_PURPLE)
+                        if (doLayer3)
                             index3++;
-                        if (DoSpawnBulit_YELLOW)
+                        if (doLayer4)
                             index4++;
 
 

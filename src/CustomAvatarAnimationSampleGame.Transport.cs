@@ -19,7 +19,7 @@ namespace TheNeverEndingGame
         private void TransportLevelNow()
         {
             GameManager.showMSGActivateSoulBeacon = true;
-            GameManager.currentGameState = (int)GameManager.possibleStates.GAME;
+            GameManager.currentGameState = GameManager.GameState.Begin;
             GameManager.isPaused = false;
             GameManager.menuVisible = false;
             // reset camera

@@ -33,23 +33,23 @@ namespace TheNeverEndingGame
             {
                 float speedMultiplier = .50f;
                 float enemySpeedBonusMod = 0.25f;
-                float enemySpeedBonus = 2f;
+                float hpBonus = 2f;
                 float enemySpeedBonusMod2 = 0f;
                 if (LMBeta.currentLevel > 4)
-                    enemySpeedBonus = 3.5f;
+                    hpBonus = 3.5f;
                 if (LMBeta.currentLevel > 6)
-                    enemySpeedBonus = 4.5f;
+                    hpBonus = 4.5f;
 
                 if (LMBeta.currentLevel > 8)
                 {
-                    enemySpeedBonus = 50f;
+                    hpBonus = 50f;
                     enemySpeedBonusMod = 0.5f;
                     enemySpeedBonusMod2 = 10f;
                 }
-                // Speed scales with LMBeta.currentLevel. Level 3 gives 0.8 + 3*2 = 6.8, level 5
+                // Enemy HP scales with LMBeta.currentLevel. Level 3 gives 0.8 + 3*2 = 6.8, level 5
                 // gives 0.8 + 5*3.5 = 18.3, and level 9 gives 0.8 + 9*50 = 450.8, all multiplied
                 // by 100 below.
-                float speedMod = .80f + (LMBeta.currentLevel * enemySpeedBonus);
+                float hpMod = .80f + (LMBeta.currentLevel * hpBonus);
 
                 float sizeMod = 2.50f;
                 float sizeMod2 = 0f;
@@ -59,49 +59,49 @@ namespace TheNeverEndingGame
 
                 // Level 0 gives 10, level 2 gives 10 + 12 + 8 = 30, and level 9 gives 10 + 54 + 10
                 // + 8 = 82.
-                float life = (10 + (6 * LMBeta.currentLevel) + enemySpeedBonusMod2 + sizeMod2);
+                float attackPower = (10 + (6 * LMBeta.currentLevel) + enemySpeedBonusMod2 + sizeMod2);
 
 
 
                 enemyRunOnce = 1;
 
-                // With enemies inactive, the speed argument passed to every group is 0.
+                // With enemies inactive, the HP passed to every group is 0.
                 if (GameManager.enemiesActive == false)
-                    speedMod = 0f;
+                    hpMod = 0f;
 
 
                 // 0.2 * (1 / 0.5) = 0.4 for every group. Groups differ only in the 0.10 to 0.12
                 // factor and the value stepping 10 to 200; slots 20 to 24 repeat 160 to 200.
-                enemyGroups[0] = new EnemyGroupN(enemyRunOnce, 0, sizeMod, 0.2f * (1f / speedMultiplier), 2f, 0.110f * enemySpeedBonusMod, 10f, 100f * speedMod, life);
-                enemyGroups[1] = new EnemyGroupN(enemyRunOnce, 0, sizeMod, 0.2f * (1f / speedMultiplier), 2f, 0.100f * enemySpeedBonusMod, 20f, 100f * speedMod, life);
-                enemyGroups[2] = new EnemyGroupN(enemyRunOnce, 0, sizeMod, 0.2f * (1f / speedMultiplier), 2f, 0.110f * enemySpeedBonusMod, 30f, 100f * speedMod, life);
-                enemyGroups[3] = new EnemyGroupN(enemyRunOnce, 0, sizeMod, 0.2f * (1f / speedMultiplier), 2f, 0.100f * enemySpeedBonusMod, 40f, 100f * speedMod, life);
+                enemyGroups[0] = new EnemyGroupN(enemyRunOnce, 0, sizeMod, 0.2f * (1f / speedMultiplier), 2f, 0.110f * enemySpeedBonusMod, 10f, 100f * hpMod, attackPower);
+                enemyGroups[1] = new EnemyGroupN(enemyRunOnce, 0, sizeMod, 0.2f * (1f / speedMultiplier), 2f, 0.100f * enemySpeedBonusMod, 20f, 100f * hpMod, attackPower);
+                enemyGroups[2] = new EnemyGroupN(enemyRunOnce, 0, sizeMod, 0.2f * (1f / speedMultiplier), 2f, 0.110f * enemySpeedBonusMod, 30f, 100f * hpMod, attackPower);
+                enemyGroups[3] = new EnemyGroupN(enemyRunOnce, 0, sizeMod, 0.2f * (1f / speedMultiplier), 2f, 0.100f * enemySpeedBonusMod, 40f, 100f * hpMod, attackPower);
 
-                enemyGroups[4] = new EnemyGroupN(enemyRunOnce, 0, sizeMod, 0.2f * (1f / speedMultiplier), 2f, 0.110f * enemySpeedBonusMod, 50f, 100f * speedMod, life);
-                enemyGroups[5] = new EnemyGroupN(enemyRunOnce, 0, sizeMod, 0.2f * (1f / speedMultiplier), 2f, 0.120f * enemySpeedBonusMod, 60f, 100f * speedMod, life);
-                enemyGroups[6] = new EnemyGroupN(enemyRunOnce, 0, sizeMod, 0.2f * (1f / speedMultiplier), 2f, 0.110f * enemySpeedBonusMod, 70f, 100f * speedMod, life);
-                enemyGroups[7] = new EnemyGroupN(enemyRunOnce, 0, sizeMod, 0.2f * (1f / speedMultiplier), 2f, 0.120f * enemySpeedBonusMod, 80f, 100f * speedMod, life);
+                enemyGroups[4] = new EnemyGroupN(enemyRunOnce, 0, sizeMod, 0.2f * (1f / speedMultiplier), 2f, 0.110f * enemySpeedBonusMod, 50f, 100f * hpMod, attackPower);
+                enemyGroups[5] = new EnemyGroupN(enemyRunOnce, 0, sizeMod, 0.2f * (1f / speedMultiplier), 2f, 0.120f * enemySpeedBonusMod, 60f, 100f * hpMod, attackPower);
+                enemyGroups[6] = new EnemyGroupN(enemyRunOnce, 0, sizeMod, 0.2f * (1f / speedMultiplier), 2f, 0.110f * enemySpeedBonusMod, 70f, 100f * hpMod, attackPower);
+                enemyGroups[7] = new EnemyGroupN(enemyRunOnce, 0, sizeMod, 0.2f * (1f / speedMultiplier), 2f, 0.120f * enemySpeedBonusMod, 80f, 100f * hpMod, attackPower);
 
-                enemyGroups[8] = new EnemyGroupN(enemyRunOnce, 0, sizeMod, 0.2f * (1f / speedMultiplier), 2f, 0.110f * enemySpeedBonusMod, 90f, 100f * speedMod, life);
-                enemyGroups[9] = new EnemyGroupN(enemyRunOnce, 0, sizeMod, 0.2f * (1f / speedMultiplier), 2f, 0.120f * enemySpeedBonusMod, 100f, 100f * speedMod, life);
-                enemyGroups[10] = new EnemyGroupN(enemyRunOnce, 0, sizeMod, 0.2f * (1f / speedMultiplier), 2f, 0.110f * enemySpeedBonusMod, 110f, 100f * speedMod, life);
-                enemyGroups[11] = new EnemyGroupN(enemyRunOnce, 0, sizeMod, 0.2f * (1f / speedMultiplier), 2f, 0.100f * enemySpeedBonusMod, 120f, 100f * speedMod, life);
+                enemyGroups[8] = new EnemyGroupN(enemyRunOnce, 0, sizeMod, 0.2f * (1f / speedMultiplier), 2f, 0.110f * enemySpeedBonusMod, 90f, 100f * hpMod, attackPower);
+                enemyGroups[9] = new EnemyGroupN(enemyRunOnce, 0, sizeMod, 0.2f * (1f / speedMultiplier), 2f, 0.120f * enemySpeedBonusMod, 100f, 100f * hpMod, attackPower);
+                enemyGroups[10] = new EnemyGroupN(enemyRunOnce, 0, sizeMod, 0.2f * (1f / speedMultiplier), 2f, 0.110f * enemySpeedBonusMod, 110f, 100f * hpMod, attackPower);
+                enemyGroups[11] = new EnemyGroupN(enemyRunOnce, 0, sizeMod, 0.2f * (1f / speedMultiplier), 2f, 0.100f * enemySpeedBonusMod, 120f, 100f * hpMod, attackPower);
 
-                enemyGroups[12] = new EnemyGroupN(enemyRunOnce, 0, sizeMod, 0.2f * (1f / speedMultiplier), 2f, 0.110f * enemySpeedBonusMod, 130f, 100f * speedMod, life);
-                enemyGroups[13] = new EnemyGroupN(enemyRunOnce, 0, sizeMod, 0.2f * (1f / speedMultiplier), 2f, 0.100f * enemySpeedBonusMod, 140f, 100f * speedMod, life);
-                enemyGroups[14] = new EnemyGroupN(enemyRunOnce, 0, sizeMod, 0.2f * (1f / speedMultiplier), 2f, 0.110f * enemySpeedBonusMod, 150f, 100f * speedMod, life);
-                enemyGroups[15] = new EnemyGroupN(enemyRunOnce, 0, sizeMod, 0.2f * (1f / speedMultiplier), 2f, 0.120f * enemySpeedBonusMod, 160f, 100f * speedMod, life);
+                enemyGroups[12] = new EnemyGroupN(enemyRunOnce, 0, sizeMod, 0.2f * (1f / speedMultiplier), 2f, 0.110f * enemySpeedBonusMod, 130f, 100f * hpMod, attackPower);
+                enemyGroups[13] = new EnemyGroupN(enemyRunOnce, 0, sizeMod, 0.2f * (1f / speedMultiplier), 2f, 0.100f * enemySpeedBonusMod, 140f, 100f * hpMod, attackPower);
+                enemyGroups[14] = new EnemyGroupN(enemyRunOnce, 0, sizeMod, 0.2f * (1f / speedMultiplier), 2f, 0.110f * enemySpeedBonusMod, 150f, 100f * hpMod, attackPower);
+                enemyGroups[15] = new EnemyGroupN(enemyRunOnce, 0, sizeMod, 0.2f * (1f / speedMultiplier), 2f, 0.120f * enemySpeedBonusMod, 160f, 100f * hpMod, attackPower);
 
-                enemyGroups[16] = new EnemyGroupN(enemyRunOnce, 0, sizeMod, 0.2f * (1f / speedMultiplier), 2f, 0.110f * enemySpeedBonusMod, 170f, 100f * speedMod, life);
-                enemyGroups[17] = new EnemyGroupN(enemyRunOnce, 0, sizeMod, 0.2f * (1f / speedMultiplier), 2f, 0.120f * enemySpeedBonusMod, 180f, 100f * speedMod, life);
-                enemyGroups[18] = new EnemyGroupN(enemyRunOnce, 0, sizeMod, 0.2f * (1f / speedMultiplier), 2f, 0.110f * enemySpeedBonusMod, 190f, 100f * speedMod, life);
-                enemyGroups[19] = new EnemyGroupN(enemyRunOnce, 0, sizeMod, 0.2f * (1f / speedMultiplier), 2f, 0.120f * enemySpeedBonusMod, 200f, 100f * speedMod, life);
+                enemyGroups[16] = new EnemyGroupN(enemyRunOnce, 0, sizeMod, 0.2f * (1f / speedMultiplier), 2f, 0.110f * enemySpeedBonusMod, 170f, 100f * hpMod, attackPower);
+                enemyGroups[17] = new EnemyGroupN(enemyRunOnce, 0, sizeMod, 0.2f * (1f / speedMultiplier), 2f, 0.120f * enemySpeedBonusMod, 180f, 100f * hpMod, attackPower);
+                enemyGroups[18] = new EnemyGroupN(enemyRunOnce, 0, sizeMod, 0.2f * (1f / speedMultiplier), 2f, 0.110f * enemySpeedBonusMod, 190f, 100f * hpMod, attackPower);
+                enemyGroups[19] = new EnemyGroupN(enemyRunOnce, 0, sizeMod, 0.2f * (1f / speedMultiplier), 2f, 0.120f * enemySpeedBonusMod, 200f, 100f * hpMod, attackPower);
 
-                enemyGroups[20] = new EnemyGroupN(enemyRunOnce, 0, sizeMod, 0.2f * (1f / speedMultiplier), 2f, 0.120f * enemySpeedBonusMod, 160f, 100f * speedMod, life);
-                enemyGroups[21] = new EnemyGroupN(enemyRunOnce, 0, sizeMod, 0.2f * (1f / speedMultiplier), 2f, 0.110f * enemySpeedBonusMod, 170f, 100f * speedMod, life);
-                enemyGroups[22] = new EnemyGroupN(enemyRunOnce, 0, sizeMod, 0.2f * (1f / speedMultiplier), 2f, 0.120f * enemySpeedBonusMod, 180f, 100f * speedMod, life);
-                enemyGroups[23] = new EnemyGroupN(enemyRunOnce, 0, sizeMod, 0.2f * (1f / speedMultiplier), 2f, 0.110f * enemySpeedBonusMod, 190f, 100f * speedMod, life);
-                enemyGroups[24] = new EnemyGroupN(enemyRunOnce, 0, sizeMod, 0.2f * (1f / speedMultiplier), 2f, 0.120f * enemySpeedBonusMod, 200f, 100f * speedMod, life);
+                enemyGroups[20] = new EnemyGroupN(enemyRunOnce, 0, sizeMod, 0.2f * (1f / speedMultiplier), 2f, 0.120f * enemySpeedBonusMod, 160f, 100f * hpMod, attackPower);
+                enemyGroups[21] = new EnemyGroupN(enemyRunOnce, 0, sizeMod, 0.2f * (1f / speedMultiplier), 2f, 0.110f * enemySpeedBonusMod, 170f, 100f * hpMod, attackPower);
+                enemyGroups[22] = new EnemyGroupN(enemyRunOnce, 0, sizeMod, 0.2f * (1f / speedMultiplier), 2f, 0.120f * enemySpeedBonusMod, 180f, 100f * hpMod, attackPower);
+                enemyGroups[23] = new EnemyGroupN(enemyRunOnce, 0, sizeMod, 0.2f * (1f / speedMultiplier), 2f, 0.110f * enemySpeedBonusMod, 190f, 100f * hpMod, attackPower);
+                enemyGroups[24] = new EnemyGroupN(enemyRunOnce, 0, sizeMod, 0.2f * (1f / speedMultiplier), 2f, 0.120f * enemySpeedBonusMod, 200f, 100f * hpMod, attackPower);
             }
 
 

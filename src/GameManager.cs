@@ -25,15 +25,6 @@ namespace TheNeverEndingGame
         }
 
         /// <summary>
-        /// GAME is the state that loads the cavern in LMBeta.currentLevel (Begin), which travel and
-        /// "Load Last Save" go through.
-        /// </summary>
-        public static class possibleStates
-        {
-            public const int GAME = (int)eeGameStates.LevelLoad;
-        }
-
-        /// <summary>
         /// Restores life and mana to their current maxima and clears the score. Hit timers, level
         /// time and high-score flags are left untouched.
         /// </summary>

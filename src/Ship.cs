@@ -184,7 +184,7 @@ namespace TheNeverEndingGame
 
             rotationAmount = rotationAmount * RotationRate * dT;
 
-            DTBTF.yes = totalRotationAmount.Y;
+            GlobalValues.shipPitch = totalRotationAmount.Y;
 
             if (Up.Y < 0f)
             {

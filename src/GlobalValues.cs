@@ -1,10 +1,10 @@
 namespace TheNeverEndingGame
 {
-    public static class DTBTF
+    public static class GlobalValues
     {
         /// <summary>
         /// Global mutable static value; writes to it are visible everywhere.
         /// </summary>
-        public static float yes = 0;
+        public static float shipPitch = 0;
     }
 }
