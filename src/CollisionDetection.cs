@@ -46,7 +46,6 @@ namespace TheNeverEndingGame
                     int enemIndex = 0;
                     foreach (Matrix matEnemy in egn.matEnemes)
                     {
-                        Matrix mat2 = egn.matEnemes[enemIndex];
 
                         //if within a 2.75 radius register a HIT; a hit earlier in this loop
                         // starts the invulnerability, so one frame hurts only once.

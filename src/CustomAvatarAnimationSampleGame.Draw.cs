@@ -256,7 +256,7 @@ namespace TheNeverEndingGame
                 rotate += 0.0005f;
                 
                 graphics.GraphicsDevice.DepthStencilState = DepthStencilState.Default;
-                DrawNormMenu(normModel, new Vector3((float)-200 * (float)Math.Sin(rotate * 10f), (float)-200 * (float)Math.Sin(rotate * 20f), (float)-200 * (float)Math.Sin(rotate * 15f)), 20f,
+                DrawNormMenu(normModel, new Vector3(-200 * (float)Math.Sin(rotate * 10f), -200 * (float)Math.Sin(rotate * 20f), -200 * (float)Math.Sin(rotate * 15f)), 20f,
                            new Vector4((float)Math.Sin(rotate * 10f + 1) / 2, -(float)Math.Sin(rotate * 10f) / 2, (float)Math.Sin(rotate * 10f) / 2, 1), true);
             }
 
@@ -290,7 +290,7 @@ namespace TheNeverEndingGame
                 graphics.GraphicsDevice.BlendState = BlendState.Opaque;
                 graphics.GraphicsDevice.DepthStencilState = DepthStencilState.Default;
 
-                DrawOnAvatarN(gunModels[0], .2f, (int)GunStatic.GUNHAND, Matrix.CreateTranslation(new Vector3(0f, -0.025f, -0.1f)));
+                DrawOnAvatarN(gunModels[0], .2f, GunStatic.GUNHAND, Matrix.CreateTranslation(new Vector3(0f, -0.025f, -0.1f)));
                 DrawAvatar();
 
 
@@ -540,8 +540,8 @@ namespace TheNeverEndingGame
                 if (GameManager.cameraZoomOut)
                 {
 
-                    spriteBatch.DrawString(spriteFountN, "Right Stick - Move Camera", new Vector2((float)703f, (float)613f), Color.Lerp(Color.Black, Color.Red, 0));
-                    spriteBatch.DrawString(spriteFountN, "Right Stick - Move Camera", new Vector2((float)704f, (float)614f) + new Vector2(1, 1), Color.Lerp(Color.White, Color.White, 1));
+                    spriteBatch.DrawString(spriteFountN, "Right Stick - Move Camera", new Vector2(703f, 613f), Color.Lerp(Color.Black, Color.Red, 0));
+                    spriteBatch.DrawString(spriteFountN, "Right Stick - Move Camera", new Vector2(704f, 614f) + new Vector2(1, 1), Color.Lerp(Color.White, Color.White, 1));
                 }
 
 
@@ -555,7 +555,7 @@ namespace TheNeverEndingGame
                     // The counter advances every frame even after the text stops showing, so the
                     // "+amount" appears for showCollectLimit frames after it is reset.
                     if (treasure.showCollectCurrent < treasure.showCollectLimit)
-                        spriteBatch.DrawString(spriteFountN, "+" + treasure.showCollectAmt.ToString(), new Vector2((float)600f, (float)360f), Color.White);
+                        spriteBatch.DrawString(spriteFountN, "+" + treasure.showCollectAmt.ToString(), new Vector2(600f, 360f), Color.White);
                     
                     treasure.showCollectCurrent++;
 
@@ -583,17 +583,17 @@ namespace TheNeverEndingGame
 
                     
 
-                    spriteBatch.DrawString(spriteFountN, "Life: ", new Vector2((float)128f, (float)508.2f), Color.Lerp(Color.Black, Color.Transparent, an));
-                                    spriteBatch.DrawString(spriteFountN, "Life: ", new Vector2((float)128f, (float)508.2f)+new Vector2(1,1), Color.Lerp(Color.White, Color.Transparent, an));
+                    spriteBatch.DrawString(spriteFountN, "Life: ", new Vector2(128f, 508.2f), Color.Lerp(Color.Black, Color.Transparent, an));
+                                    spriteBatch.DrawString(spriteFountN, "Life: ", new Vector2(128f, 508.2f)+new Vector2(1,1), Color.Lerp(Color.White, Color.Transparent, an));
 
 
 
-                    spriteBatch.DrawString(spriteFountN, "Resources: ", new Vector2((float)128f, (float)563.2f), Color.Lerp(Color.Black, Color.Transparent, an));
-                    spriteBatch.DrawString(spriteFountN, "Resources: ", new Vector2((float)128f, (float)563.2f) + new Vector2(1, 1), Color.Lerp(Color.White, Color.Transparent, an));
+                    spriteBatch.DrawString(spriteFountN, "Resources: ", new Vector2(128f, 563.2f), Color.Lerp(Color.Black, Color.Transparent, an));
+                    spriteBatch.DrawString(spriteFountN, "Resources: ", new Vector2(128f, 563.2f) + new Vector2(1, 1), Color.Lerp(Color.White, Color.Transparent, an));
                     // The custom format pads the value to at least seven digits and inserts group
                     // separators.
-                    spriteBatch.DrawString(spriteFountN, GameManager.playerSouls.ToString("000000,0"), new Vector2((float)128f, (float)593.2f), Color.Lerp(Color.Black, Color.Transparent, an));
-                    spriteBatch.DrawString(spriteFountN, GameManager.playerSouls.ToString("000000,0"), new Vector2((float)128f, (float)593.2f) + new Vector2(1, 1), Color.Lerp(Color.White, Color.Transparent, an));
+                    spriteBatch.DrawString(spriteFountN, GameManager.playerSouls.ToString("000000,0"), new Vector2(128f, 593.2f), Color.Lerp(Color.Black, Color.Transparent, an));
+                    spriteBatch.DrawString(spriteFountN, GameManager.playerSouls.ToString("000000,0"), new Vector2(128f, 593.2f) + new Vector2(1, 1), Color.Lerp(Color.White, Color.Transparent, an));
                     
 
 
@@ -616,14 +616,14 @@ namespace TheNeverEndingGame
 
                     if (gunManager.ownedGuns[gunManager.equippedGun].showMSGMana2Low)
                     {
-                        spriteBatch.DrawString(spriteFountN, "MANA TOO LOW", new Vector2((float)473.6f, (float)576f), Color.Lerp(Color.Black, Color.Transparent, an));
-                        spriteBatch.DrawString(spriteFountN, "MANA TOO LOW", new Vector2((float)473.6f, (float)576f) + new Vector2(1, 1), Color.Lerp(Color.White, Color.Red, 0));
+                        spriteBatch.DrawString(spriteFountN, "MANA TOO LOW", new Vector2(473.6f, 576f), Color.Lerp(Color.Black, Color.Transparent, an));
+                        spriteBatch.DrawString(spriteFountN, "MANA TOO LOW", new Vector2(473.6f, 576f) + new Vector2(1, 1), Color.Lerp(Color.White, Color.Red, 0));
 
                     }
                     if (gunManager.ownedGuns[gunManager.equippedGun].currentClip <= 5)
                     {
-                        spriteBatch.DrawString(spriteFountN, "LOW AMMO", new Vector2((float)512f, (float)612f), Color.Lerp(Color.Black, Color.Transparent, an));
-                        spriteBatch.DrawString(spriteFountN, "LOW AMMO", new Vector2((float)512f, (float)612f) + new Vector2(1, 1), Color.Lerp(Color.White, Color.Red, 0));
+                        spriteBatch.DrawString(spriteFountN, "LOW AMMO", new Vector2(512f, 612f), Color.Lerp(Color.Black, Color.Transparent, an));
+                        spriteBatch.DrawString(spriteFountN, "LOW AMMO", new Vector2(512f, 612f) + new Vector2(1, 1), Color.Lerp(Color.White, Color.Red, 0));
 
                     }
 
@@ -634,8 +634,8 @@ namespace TheNeverEndingGame
 
                         if (loot.lootTypeCollected == 0)
                         {
-                            spriteBatch.DrawString(spriteFountN, "+" + loot.showItemValue.ToString() + " Resources", new Vector2((float)614.39996f, (float)467.99997f), Color.Lerp(Color.Black, Color.Transparent, an));
-                            spriteBatch.DrawString(spriteFountN, "+" + loot.showItemValue.ToString() + " Resources", new Vector2((float)614.39996f, (float)467.99997f)+new Vector2(1,1), Color.Lerp(Color.White, Color.Red, 0));
+                            spriteBatch.DrawString(spriteFountN, "+" + loot.showItemValue.ToString() + " Resources", new Vector2(614.39996f, 467.99997f), Color.Lerp(Color.Black, Color.Transparent, an));
+                            spriteBatch.DrawString(spriteFountN, "+" + loot.showItemValue.ToString() + " Resources", new Vector2(614.39996f, 467.99997f)+new Vector2(1,1), Color.Lerp(Color.White, Color.Red, 0));
                         }
                         if (loot.lootTypeCollected == 1)
                         {
@@ -643,8 +643,8 @@ namespace TheNeverEndingGame
                             // character. A 10-character name starts at x 616.32.
                             float gpTextWide = RuneStatic.txtRunes[loot.lootRuneTypeCollected].Length;
 
-                            spriteBatch.DrawString(spriteFountN, RuneStatic.txtRunes[loot.lootRuneTypeCollected], new Vector2(696.32007f - (gpTextWide*8), (float)467.99997f), Color.Lerp(Color.Black, Color.Transparent, an));
-                            spriteBatch.DrawString(spriteFountN, RuneStatic.txtRunes[loot.lootRuneTypeCollected], new Vector2(696.32007f - (gpTextWide*8), (float)467.99997f) + new Vector2(1, 1), Color.Lerp(Color.LightBlue, Color.Blue, .2f));
+                            spriteBatch.DrawString(spriteFountN, RuneStatic.txtRunes[loot.lootRuneTypeCollected], new Vector2(696.32007f - (gpTextWide*8), 467.99997f), Color.Lerp(Color.Black, Color.Transparent, an));
+                            spriteBatch.DrawString(spriteFountN, RuneStatic.txtRunes[loot.lootRuneTypeCollected], new Vector2(696.32007f - (gpTextWide*8), 467.99997f) + new Vector2(1, 1), Color.Lerp(Color.LightBlue, Color.Blue, .2f));
 
                         }
 
@@ -729,12 +729,12 @@ namespace TheNeverEndingGame
                        Color.Black);
                     spriteBatch.Draw((texDim), new Rectangle(0, 0, 1280, 720),
                        Color.Black);
-                    spriteBatch.DrawString(spriteFountN, "    Game Paused", new Vector2((float)500f, (float)200f), Color.Black);
-                    spriteBatch.DrawString(spriteFountN, "    Game Paused", new Vector2((float)500f, (float)200f) + new Vector2(1, 1), Color.White);
-                    spriteBatch.DrawString(spriteFountN, "  Start / B - Resume Game", new Vector2((float)500f, (float)300f), Color.Black);
-                    spriteBatch.DrawString(spriteFountN, "  Start / B - Resume Game", new Vector2((float)500f, (float)300f) + new Vector2(1, 1), Color.White);
-                    spriteBatch.DrawString(spriteFountN, "  X - Main Menu", new Vector2((float)500f, (float)350f), Color.Black);
-                    spriteBatch.DrawString(spriteFountN, "  X - Main Menu", new Vector2((float)500f, (float)350f) + new Vector2(1, 1), Color.White);
+                    spriteBatch.DrawString(spriteFountN, "    Game Paused", new Vector2(500f, 200f), Color.Black);
+                    spriteBatch.DrawString(spriteFountN, "    Game Paused", new Vector2(500f, 200f) + new Vector2(1, 1), Color.White);
+                    spriteBatch.DrawString(spriteFountN, "  Start / B - Resume Game", new Vector2(500f, 300f), Color.Black);
+                    spriteBatch.DrawString(spriteFountN, "  Start / B - Resume Game", new Vector2(500f, 300f) + new Vector2(1, 1), Color.White);
+                    spriteBatch.DrawString(spriteFountN, "  X - Main Menu", new Vector2(500f, 350f), Color.Black);
+                    spriteBatch.DrawString(spriteFountN, "  X - Main Menu", new Vector2(500f, 350f) + new Vector2(1, 1), Color.White);
                 }
 
                 if (GameManager.isPaused && GameManager.playerDead)
@@ -746,25 +746,25 @@ namespace TheNeverEndingGame
                     doDraw = true;
                     if (!GameManager.gotAHighScore)
                     {
-                        spriteBatch.DrawString(spriteFountN, "    You Died", new Vector2((float)500f, (float)200f), Color.Black);
-                        spriteBatch.DrawString(spriteFountN, "    You Died", new Vector2((float)500f, (float)200f) + new Vector2(1, 1), Color.White);
+                        spriteBatch.DrawString(spriteFountN, "    You Died", new Vector2(500f, 200f), Color.Black);
+                        spriteBatch.DrawString(spriteFountN, "    You Died", new Vector2(500f, 200f) + new Vector2(1, 1), Color.White);
 
                     }
 
                     // The death penalty is playerSouls / 20 + 10 using integer division. For
                     // example, 400 souls gives 30.
-                    spriteBatch.DrawString(spriteFountN, "A - Return to Level Start, Lose " + (GameManager.playerSouls / 20 + 10).ToString() + " Resources", new Vector2((float)325f, (float)300f), Color.Black);
-                    spriteBatch.DrawString(spriteFountN, "A - Return to Level Start, Lose " + (GameManager.playerSouls / 20 + 10).ToString() + " Resources", new Vector2((float)325f, (float)300f) + new Vector2(1, 1), Color.White);
+                    spriteBatch.DrawString(spriteFountN, "A - Return to Level Start, Lose " + (GameManager.playerSouls / 20 + 10).ToString() + " Resources", new Vector2(325f, 300f), Color.Black);
+                    spriteBatch.DrawString(spriteFountN, "A - Return to Level Start, Lose " + (GameManager.playerSouls / 20 + 10).ToString() + " Resources", new Vector2(325f, 300f) + new Vector2(1, 1), Color.White);
 
 
-                    spriteBatch.DrawString(spriteFountN, "X - Main Menu", new Vector2((float)325f, (float)350f), Color.Black);
-                    spriteBatch.DrawString(spriteFountN, "X - Main Menu", new Vector2((float)325f, (float)350f) + new Vector2(1, 1), Color.White);
+                    spriteBatch.DrawString(spriteFountN, "X - Main Menu", new Vector2(325f, 350f), Color.Black);
+                    spriteBatch.DrawString(spriteFountN, "X - Main Menu", new Vector2(325f, 350f) + new Vector2(1, 1), Color.White);
                 }
 
                 if (GameManager.showMSGActivateSoulBeacon)
                 {
-                    spriteBatch.DrawString(spriteFountN, "Y - Go to Next Level", new Vector2((float)500f, (float)350f), Color.Black);
-                    spriteBatch.DrawString(spriteFountN, "Y - Go to Next Level", new Vector2((float)500f, (float)350f) + new Vector2(1, 1), Color.White);
+                    spriteBatch.DrawString(spriteFountN, "Y - Go to Next Level", new Vector2(500f, 350f), Color.Black);
+                    spriteBatch.DrawString(spriteFountN, "Y - Go to Next Level", new Vector2(500f, 350f) + new Vector2(1, 1), Color.White);
 
                 }
 
@@ -824,20 +824,20 @@ namespace TheNeverEndingGame
                 // extra space of width.
                 if (LevelManager.currentLevel <= 8)
                 {
-                    spriteBatch.DrawString(spriteFountN, ">>            <<", new Vector2((float)500f, (float)(spacingFont * yd + off)), Color.Black);
-                    spriteBatch.DrawString(spriteFountN, ">>            <<", new Vector2((float)500f, (float)(spacingFont * yd + off))+new Vector2(1,1), Color.White);
+                    spriteBatch.DrawString(spriteFountN, ">>            <<", new Vector2(500f, (float)(spacingFont * yd + off)), Color.Black);
+                    spriteBatch.DrawString(spriteFountN, ">>            <<", new Vector2(500f, (float)(spacingFont * yd + off))+new Vector2(1,1), Color.White);
                 }
                 if (LevelManager.currentLevel > 8)
                 {
-                    spriteBatch.DrawString(spriteFountN, ">>             <<", new Vector2((float)500f, (float)(spacingFont * yd + off)), Color.Black);
-                    spriteBatch.DrawString(spriteFountN, ">>             <<", new Vector2((float)500f, (float)(spacingFont * yd + off))+new Vector2(1,1), Color.White);
+                    spriteBatch.DrawString(spriteFountN, ">>             <<", new Vector2(500f, (float)(spacingFont * yd + off)), Color.Black);
+                    spriteBatch.DrawString(spriteFountN, ">>             <<", new Vector2(500f, (float)(spacingFont * yd + off))+new Vector2(1,1), Color.White);
 
                 }
 
                 while (yd < 20)
                 {
-                    spriteBatch.DrawString(spriteFountN, "Level " + (yd + 1), new Vector2((float)550f, (float)(spacingFont * yd + off + GameManager.levelOffsetY)), Color.Black);
-                    spriteBatch.DrawString(spriteFountN, "Level " + (yd + 1), new Vector2((float)550f, (float)(spacingFont * yd + off + GameManager.levelOffsetY))+new Vector2(1,1), Color.White);
+                    spriteBatch.DrawString(spriteFountN, "Level " + (yd + 1), new Vector2(550f, (float)(spacingFont * yd + off + GameManager.levelOffsetY)), Color.Black);
+                    spriteBatch.DrawString(spriteFountN, "Level " + (yd + 1), new Vector2(550f, (float)(spacingFont * yd + off + GameManager.levelOffsetY))+new Vector2(1,1), Color.White);
                     yd++;
 
                 }
@@ -887,8 +887,8 @@ namespace TheNeverEndingGame
             }
             if (GameManager.currentGameState == 8)
             {
-                spriteBatch.DrawString(spriteFountN, "Save/load error, press A to continue", new Vector2((float)325f, (float)250f), Color.Black);
-                spriteBatch.DrawString(spriteFountN, "Save/load error, press A to continue", new Vector2((float)325f, (float)250f) + new Vector2(1, 1), Color.White);
+                spriteBatch.DrawString(spriteFountN, "Save/load error, press A to continue", new Vector2(325f, 250f), Color.Black);
+                spriteBatch.DrawString(spriteFountN, "Save/load error, press A to continue", new Vector2(325f, 250f) + new Vector2(1, 1), Color.White);
             }
 
             // The how-to-play image fades in by how2PlayColorFade over the title screen, the help
@@ -899,8 +899,8 @@ namespace TheNeverEndingGame
 
                 if (GameManager.currentGameState == 9)
                 {
-                    spriteBatch.DrawString(spriteFountN, "A - Return", new Vector2((float)550f, (float)600f), Color.Black);
-                    spriteBatch.DrawString(spriteFountN, "A - Return", new Vector2((float)550f, (float)600f) + new Vector2(1, 1), Color.White);
+                    spriteBatch.DrawString(spriteFountN, "A - Return", new Vector2(550f, 600f), Color.Black);
+                    spriteBatch.DrawString(spriteFountN, "A - Return", new Vector2(550f, 600f) + new Vector2(1, 1), Color.White);
                 }
             }
 

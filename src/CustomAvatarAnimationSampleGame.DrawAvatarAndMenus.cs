@@ -125,14 +125,11 @@ namespace TheNeverEndingGame
         /// </summary>
         private void DrawOnAvatarN(Model model, float scale, int bone, Matrix offset)
         {
-
-            Matrix bonePos = Matrix.Identity;
-            bonePos = offset;
             foreach (ModelMesh mesh in model.Meshes)
             {
                 foreach (Microsoft.Xna.Framework.Graphics.Effect effect in mesh.Effects)
                 {
-                    effect.Parameters["World"].SetValue(Matrix.CreateScale(scale) * bonePos * bonesWorldSpace[bone]);
+                    effect.Parameters["World"].SetValue(Matrix.CreateScale(scale) * offset * bonesWorldSpace[bone]);
                     effect.Parameters["View"].SetValue(camera.View);
                     effect.Parameters["Projection"].SetValue(camera.Projection);
                     // Both the light and the camera position are taken from the ship, so lighting
@@ -142,7 +139,7 @@ namespace TheNeverEndingGame
                     effect.Parameters["texCoordScale"].SetValue(1);
                     effect.Parameters["cameraPos"].SetValue(ship.World.Translation);
                     effect.Parameters["NormalMap"].SetValue(weaponTexturesN[0]);
-                    effect.Parameters["Texture"].SetValue((Texture)weaponTextures[1]);
+                    effect.Parameters["Texture"].SetValue(weaponTextures[1]);
                 }
                 mesh.Draw();
             }

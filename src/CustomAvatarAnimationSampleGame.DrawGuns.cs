@@ -73,15 +73,15 @@ namespace TheNeverEndingGame
                             // and 0.425, and blue between 0.375 and 0.625. The three channels move
                             // at 1x, 2x and 4x rotate, and count shifts the phase per enemy.
                             if (GameManager.phaseToggle)
-                                effect.Parameters["AmbientLightColor"].SetValue(new Vector4(0.5f + (float)Math.Sin(count + rotate) / 8.0f, 0.3f + (float)Math.Sin((float)count + 2.0f * rotate) / 8.0f, 0.5f + (float)Math.Sin((float)count + 4.0f * rotate) / 8.0f, 1.0f));
+                                effect.Parameters["AmbientLightColor"].SetValue(new Vector4(0.5f + (float)Math.Sin(count + rotate) / 8.0f, 0.3f + (float)Math.Sin(count + 2.0f * rotate) / 8.0f, 0.5f + (float)Math.Sin(count + 4.0f * rotate) / 8.0f, 1.0f));
                             // Bright cycle: each channel swings between about 0.417 and 1.083, so
                             // it can go past 1.0.
                             if (!GameManager.phaseToggle)
-                                effect.Parameters["AmbientLightColor"].SetValue(new Vector4(0.75f + (float)Math.Sin(count + rotate) / 3.0f, 0.75f + (float)Math.Sin((float)count + 2.0f * rotate) / 3.0f, 0.75f + (float)Math.Sin((float)count + 4.0f * rotate) / 3.0f, 1.0f));
+                                effect.Parameters["AmbientLightColor"].SetValue(new Vector4(0.75f + (float)Math.Sin(count + rotate) / 3.0f, 0.75f + (float)Math.Sin(count + 2.0f * rotate) / 3.0f, 0.75f + (float)Math.Sin(count + 4.0f * rotate) / 3.0f, 1.0f));
                         }
                         if (LevelManager.currentLevel == 0)
                         {
-                            effect.Parameters["AmbientLightColor"].SetValue(new Vector4(0.75f + (float)Math.Sin(count + rotate) / 3.0f, 0.75f + (float)Math.Sin((float)count + 2.0f * rotate) / 3.0f, 0.75f + (float)Math.Sin((float)count + 4.0f * rotate) / 3.0f, 1.0f));
+                            effect.Parameters["AmbientLightColor"].SetValue(new Vector4(0.75f + (float)Math.Sin(count + rotate) / 3.0f, 0.75f + (float)Math.Sin(count + 2.0f * rotate) / 3.0f, 0.75f + (float)Math.Sin(count + 4.0f * rotate) / 3.0f, 1.0f));
                         }
                     }
                     if (isGun)
@@ -156,13 +156,13 @@ namespace TheNeverEndingGame
                         if (LevelManager.currentLevel != 0)
                         {
                             if (GameManager.phaseToggle)
-                                effect.Parameters["AmbientLightColor"].SetValue(new Vector4(0.5f + (float)Math.Sin(count + rotate) / 8.0f, 0.3f + (float)Math.Sin((float)count + 2.0f * rotate) / 8.0f, 0.5f + (float)Math.Sin((float)count + 4.0f * rotate) / 8.0f, 1.0f));
+                                effect.Parameters["AmbientLightColor"].SetValue(new Vector4(0.5f + (float)Math.Sin(count + rotate) / 8.0f, 0.3f + (float)Math.Sin(count + 2.0f * rotate) / 8.0f, 0.5f + (float)Math.Sin(count + 4.0f * rotate) / 8.0f, 1.0f));
                             if (!GameManager.phaseToggle)
-                                effect.Parameters["AmbientLightColor"].SetValue(new Vector4(0.75f + (float)Math.Sin(count + rotate) / 3.0f, 0.75f + (float)Math.Sin((float)count + 2.0f * rotate) / 3.0f, 0.75f + (float)Math.Sin((float)count + 4.0f * rotate) / 3.0f, 1.0f));
+                                effect.Parameters["AmbientLightColor"].SetValue(new Vector4(0.75f + (float)Math.Sin(count + rotate) / 3.0f, 0.75f + (float)Math.Sin(count + 2.0f * rotate) / 3.0f, 0.75f + (float)Math.Sin(count + 4.0f * rotate) / 3.0f, 1.0f));
                         }
                         if (LevelManager.currentLevel == 0)
                         {
-                            effect.Parameters["AmbientLightColor"].SetValue(new Vector4(0.75f + (float)Math.Sin(count + rotate) / 3.0f, 0.75f + (float)Math.Sin((float)count + 2.0f * rotate) / 3.0f, 0.75f + (float)Math.Sin((float)count + 4.0f * rotate) / 3.0f, 1.0f));
+                            effect.Parameters["AmbientLightColor"].SetValue(new Vector4(0.75f + (float)Math.Sin(count + rotate) / 3.0f, 0.75f + (float)Math.Sin(count + 2.0f * rotate) / 3.0f, 0.75f + (float)Math.Sin(count + 4.0f * rotate) / 3.0f, 1.0f));
                         }
                     }
                     if (isGun)
@@ -242,13 +242,13 @@ namespace TheNeverEndingGame
                         if (LevelManager.currentLevel != 0)
                         {
                             if (GameManager.phaseToggle)
-                                effect.Parameters["AmbientLightColor"].SetValue(new Vector4(0.5f + (float)Math.Sin(count + rotate) / 8.0f, 0.3f + (float)Math.Sin((float)count + 2.0f * rotate) / 8.0f, 0.5f + (float)Math.Sin((float)count + 4.0f * rotate) / 8.0f, 1.0f));
+                                effect.Parameters["AmbientLightColor"].SetValue(new Vector4(0.5f + (float)Math.Sin(count + rotate) / 8.0f, 0.3f + (float)Math.Sin(count + 2.0f * rotate) / 8.0f, 0.5f + (float)Math.Sin(count + 4.0f * rotate) / 8.0f, 1.0f));
                             if (!GameManager.phaseToggle)
-                                effect.Parameters["AmbientLightColor"].SetValue(new Vector4(0.75f + (float)Math.Sin(count + rotate) / 3.0f, 0.75f + (float)Math.Sin((float)count + 2.0f * rotate) / 3.0f, 0.75f + (float)Math.Sin((float)count + 4.0f * rotate) / 3.0f, 1.0f));
+                                effect.Parameters["AmbientLightColor"].SetValue(new Vector4(0.75f + (float)Math.Sin(count + rotate) / 3.0f, 0.75f + (float)Math.Sin(count + 2.0f * rotate) / 3.0f, 0.75f + (float)Math.Sin(count + 4.0f * rotate) / 3.0f, 1.0f));
                         }
                         if (LevelManager.currentLevel == 0)
                         {
-                            effect.Parameters["AmbientLightColor"].SetValue(new Vector4(0.75f + (float)Math.Sin(count + rotate) / 3.0f, 0.75f + (float)Math.Sin((float)count + 2.0f * rotate) / 3.0f, 0.75f + (float)Math.Sin((float)count + 4.0f * rotate) / 3.0f, 1.0f));
+                            effect.Parameters["AmbientLightColor"].SetValue(new Vector4(0.75f + (float)Math.Sin(count + rotate) / 3.0f, 0.75f + (float)Math.Sin(count + 2.0f * rotate) / 3.0f, 0.75f + (float)Math.Sin(count + 4.0f * rotate) / 3.0f, 1.0f));
                         }
                     }
                     if (isGun)
@@ -317,13 +317,13 @@ namespace TheNeverEndingGame
                         if (LevelManager.currentLevel != 0)
                         {
                             if (GameManager.phaseToggle)
-                                effect.Parameters["AmbientLightColor"].SetValue(new Vector4(0.5f + (float)Math.Sin(count + rotate) / 8.0f, 0.3f + (float)Math.Sin((float)count + 2.0f * rotate) / 8.0f, 0.5f + (float)Math.Sin((float)count + 4.0f * rotate) / 8.0f, 1.0f));
+                                effect.Parameters["AmbientLightColor"].SetValue(new Vector4(0.5f + (float)Math.Sin(count + rotate) / 8.0f, 0.3f + (float)Math.Sin(count + 2.0f * rotate) / 8.0f, 0.5f + (float)Math.Sin(count + 4.0f * rotate) / 8.0f, 1.0f));
                             if (!GameManager.phaseToggle)
-                                effect.Parameters["AmbientLightColor"].SetValue(new Vector4(0.75f + (float)Math.Sin(count + rotate) / 3.0f, 0.75f + (float)Math.Sin((float)count + 2.0f * rotate) / 3.0f, 0.75f + (float)Math.Sin((float)count + 4.0f * rotate) / 3.0f, 1.0f));
+                                effect.Parameters["AmbientLightColor"].SetValue(new Vector4(0.75f + (float)Math.Sin(count + rotate) / 3.0f, 0.75f + (float)Math.Sin(count + 2.0f * rotate) / 3.0f, 0.75f + (float)Math.Sin(count + 4.0f * rotate) / 3.0f, 1.0f));
                         }
                         if (LevelManager.currentLevel == 0)
                         {
-                            effect.Parameters["AmbientLightColor"].SetValue(new Vector4(0.75f + (float)Math.Sin(count + rotate) / 3.0f, 0.75f + (float)Math.Sin((float)count + 2.0f * rotate) / 3.0f, 0.75f + (float)Math.Sin((float)count + 4.0f * rotate) / 3.0f, 1.0f));
+                            effect.Parameters["AmbientLightColor"].SetValue(new Vector4(0.75f + (float)Math.Sin(count + rotate) / 3.0f, 0.75f + (float)Math.Sin(count + 2.0f * rotate) / 3.0f, 0.75f + (float)Math.Sin(count + 4.0f * rotate) / 3.0f, 1.0f));
                         }
                     }
                     if (isGun)

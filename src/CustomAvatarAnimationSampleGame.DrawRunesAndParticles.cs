@@ -87,7 +87,7 @@ namespace TheNeverEndingGame
                 if (incLcnt == menuManager.currentSelection)
                     spriteBatch.Draw(texShots[incLcnt],
                     new Rectangle(-50 + startX + incFB, startY + incUD * incLcnt, 40, 40),
-                    Color.Lerp(Color.White, Color.Red, 0.5f + 0.25f * (float)Math.Abs(Math.Sin((double)(rotateM)))));
+                    Color.Lerp(Color.White, Color.Red, 0.5f + 0.25f * (float)Math.Abs(Math.Sin(rotateM))));
                 else
                     spriteBatch.Draw(texShots[incLcnt],
                     new Rectangle(-50 + startX + incFB, startY + incUD * incLcnt, 40, 40),
@@ -198,10 +198,10 @@ namespace TheNeverEndingGame
                             RuneStatic.GetRuneCmod(loot.lootTypes[incLootCount]), loot.lootTypes[incLootCount]);
 
                         /* Draw Particles If Rune */
-                        ps_RedBig.AddParticle(matLootLCL.Translation + new Vector3((float)Math.Sin((float)rotate * 100), (float)Math.Sin((float)rotate * 100) - 0.25f, (float)Math.Cos((float)rotate * 100)) / 2.0f, Matrix.Identity.Up * 5.0f);
+                        ps_RedBig.AddParticle(matLootLCL.Translation + new Vector3((float)Math.Sin(rotate * 100), (float)Math.Sin(rotate * 100) - 0.25f, (float)Math.Cos(rotate * 100)) / 2.0f, Matrix.Identity.Up * 5.0f);
                         // Two sparks circle each rune. Both phases come from rotate * 100, and the
                         // constant offsets (1.85, 3.14) keep the two sparks apart.
-                        ps_RedBig.AddParticle(matLootLCL.Translation + new Vector3((float)Math.Sin((float)rotate * 100 + 1.85f), (float)Math.Sin((float)rotate * 100 + 3.14f) - 0.25f, (float)Math.Cos((float)rotate * 100 + 3.14f)) / 2.0f, Matrix.Identity.Up * 5.0f);
+                        ps_RedBig.AddParticle(matLootLCL.Translation + new Vector3((float)Math.Sin(rotate * 100 + 1.85f), (float)Math.Sin(rotate * 100 + 3.14f) - 0.25f, (float)Math.Cos(rotate * 100 + 3.14f)) / 2.0f, Matrix.Identity.Up * 5.0f);
                         /* Draw Particles If Rune End */
                     }
 
@@ -369,9 +369,9 @@ namespace TheNeverEndingGame
                             // These points spin around the bullet at an angle of forwardFactor /
                             // 20 radians. For example, a factor of 31.4 gives about 1.57 radians,
                             // a quarter turn.
-                            ps_Soul.AddParticle(incBull.Translation + (float)Math.Sin((float)(gunManager.ownedGuns[gunManager.equippedGun].forwardFactor[incHACK] / 20.0f)) * incBull.Left + (float)Math.Cos((float)(gunManager.ownedGuns[gunManager.equippedGun].forwardFactor[incHACK] / 20.0f)) * incBull.Up, Vector3.Zero);
-                            ps_Soul.AddParticle(incBull.Translation + (float)Math.Sin((float)(gunManager.ownedGuns[gunManager.equippedGun].forwardFactor[incHACK] / 20.0f)) * incBull.Right + (float)Math.Cos((float)(gunManager.ownedGuns[gunManager.equippedGun].forwardFactor[incHACK] / 20.0f)) * incBull.Down, Vector3.Zero);
-                            ps_Soul.AddParticle(incBull.Translation + (float)Math.Sin((float)(gunManager.ownedGuns[gunManager.equippedGun].forwardFactor[incHACK] / 20.0f)) * incBull.Down + (float)Math.Cos((float)(gunManager.ownedGuns[gunManager.equippedGun].forwardFactor[incHACK] / 20.0f)) * incBull.Left, Vector3.Zero);
+                            ps_Soul.AddParticle(incBull.Translation + (float)Math.Sin(gunManager.ownedGuns[gunManager.equippedGun].forwardFactor[incHACK] / 20.0f) * incBull.Left + (float)Math.Cos(gunManager.ownedGuns[gunManager.equippedGun].forwardFactor[incHACK] / 20.0f) * incBull.Up, Vector3.Zero);
+                            ps_Soul.AddParticle(incBull.Translation + (float)Math.Sin(gunManager.ownedGuns[gunManager.equippedGun].forwardFactor[incHACK] / 20.0f) * incBull.Right + (float)Math.Cos(gunManager.ownedGuns[gunManager.equippedGun].forwardFactor[incHACK] / 20.0f) * incBull.Down, Vector3.Zero);
+                            ps_Soul.AddParticle(incBull.Translation + (float)Math.Sin(gunManager.ownedGuns[gunManager.equippedGun].forwardFactor[incHACK] / 20.0f) * incBull.Down + (float)Math.Cos(gunManager.ownedGuns[gunManager.equippedGun].forwardFactor[incHACK] / 20.0f) * incBull.Left, Vector3.Zero);
                         }
                         if(gunManager.ownedGuns[gunManager.equippedGun].spellActiveID == 1) // static
                         {
@@ -391,9 +391,9 @@ namespace TheNeverEndingGame
                         if (gunManager.ownedGuns[gunManager.equippedGun].spellActiveID == 2) // savage
                         {
                             ps_RedBig.AddParticle(incBull.Translation, Vector3.Zero);
-                            ps_RedBig.AddParticle(incBull.Translation + (float)Math.Sin((float)(gunManager.ownedGuns[gunManager.equippedGun].forwardFactor[incHACK] / 20.0f)) * incBull.Left + (float)Math.Cos((float)(gunManager.ownedGuns[gunManager.equippedGun].forwardFactor[incHACK] / 20.0f)) * incBull.Up, Vector3.Zero);
-                            ps_RedBig.AddParticle(incBull.Translation + (float)Math.Sin((float)(gunManager.ownedGuns[gunManager.equippedGun].forwardFactor[incHACK] / 20.0f)) * incBull.Right + (float)Math.Cos((float)(gunManager.ownedGuns[gunManager.equippedGun].forwardFactor[incHACK] / 20.0f)) * incBull.Down, Vector3.Zero);
-                            ps_RedBig.AddParticle(incBull.Translation + (float)Math.Sin((float)(gunManager.ownedGuns[gunManager.equippedGun].forwardFactor[incHACK] / 20.0f)) * incBull.Down + (float)Math.Cos((float)(gunManager.ownedGuns[gunManager.equippedGun].forwardFactor[incHACK] / 20.0f)) * incBull.Left, Vector3.Zero);
+                            ps_RedBig.AddParticle(incBull.Translation + (float)Math.Sin(gunManager.ownedGuns[gunManager.equippedGun].forwardFactor[incHACK] / 20.0f) * incBull.Left + (float)Math.Cos(gunManager.ownedGuns[gunManager.equippedGun].forwardFactor[incHACK] / 20.0f) * incBull.Up, Vector3.Zero);
+                            ps_RedBig.AddParticle(incBull.Translation + (float)Math.Sin(gunManager.ownedGuns[gunManager.equippedGun].forwardFactor[incHACK] / 20.0f) * incBull.Right + (float)Math.Cos(gunManager.ownedGuns[gunManager.equippedGun].forwardFactor[incHACK] / 20.0f) * incBull.Down, Vector3.Zero);
+                            ps_RedBig.AddParticle(incBull.Translation + (float)Math.Sin(gunManager.ownedGuns[gunManager.equippedGun].forwardFactor[incHACK] / 20.0f) * incBull.Down + (float)Math.Cos(gunManager.ownedGuns[gunManager.equippedGun].forwardFactor[incHACK] / 20.0f) * incBull.Left, Vector3.Zero);
                         }
                     }
                 }

@@ -88,8 +88,8 @@ namespace TheNeverEndingGame
 							effect.Parameters["AmbientLightColor"].SetValue(new Vector4(-1, -0.75f, -0.75f, 1.0f));
 						}
 
-						effect.Parameters["Texture"].SetValue((Texture)cloudTex);
-						effect.Parameters["NormalMap"].SetValue((Texture)texRunesN[7]);
+						effect.Parameters["Texture"].SetValue(cloudTex);
+						effect.Parameters["NormalMap"].SetValue(texRunesN[7]);
 						effect.Parameters["texCoordScale"].SetValue(cliffMOD / 2);
 					
 						float fogToggle = 1f;
@@ -159,7 +159,7 @@ namespace TheNeverEndingGame
 					effect.Parameters["fogFar"].SetValue(1000);
 					effect.Parameters["rotate"].SetValue(rotate);
 					effect.Parameters["isBasic"].SetValue(false);
-					effect.Parameters["Texture"].SetValue((Texture)texRunes[5]);
+					effect.Parameters["Texture"].SetValue(texRunes[5]);
 	
 				}
 
@@ -223,7 +223,7 @@ namespace TheNeverEndingGame
 					effect.Parameters["fogFar"].SetValue(1000);
 					effect.Parameters["rotate"].SetValue(rotate);
 					effect.Parameters["isBasic"].SetValue(false);
-					effect.Parameters["Texture"].SetValue((Texture)texRunes[5]);
+					effect.Parameters["Texture"].SetValue(texRunes[5]);
 					effect.Parameters["fogMod"].SetValue(1.2f);
 
 					float fogToggle = 1f;
@@ -359,8 +359,8 @@ namespace TheNeverEndingGame
 					effect.Parameters["isBasic"].SetValue(true);
 
 
-					effect.Parameters["NormalMap"].SetValue((Texture)weaponTexturesN[0]);
-					effect.Parameters["Texture"].SetValue((Texture)cloudTex);
+					effect.Parameters["NormalMap"].SetValue(weaponTexturesN[0]);
+					effect.Parameters["Texture"].SetValue(cloudTex);
 					effect.Parameters["SpecularPower"].SetValue(10);
 					effect.Parameters["LightColor"].SetValue(new Vector4(1.5f, -0.25f, -0.25f, -10f));
 				}
@@ -427,8 +427,8 @@ namespace TheNeverEndingGame
 					effect.Parameters["isBasic"].SetValue(true);
 
 
-					effect.Parameters["NormalMap"].SetValue((Texture)weaponTexturesN[0]);
-					effect.Parameters["Texture"].SetValue((Texture)cloudTex);
+					effect.Parameters["NormalMap"].SetValue(weaponTexturesN[0]);
+					effect.Parameters["Texture"].SetValue(cloudTex);
 					effect.Parameters["SpecularPower"].SetValue(10);
 					effect.Parameters["LightColor"].SetValue(new Vector4(1.5f, -0.25f, -0.25f, -10f));
 					// Bullet fog distances are 200 times the shared values, so bullets fade far
@@ -497,8 +497,8 @@ namespace TheNeverEndingGame
 					effect.Parameters["isBasic"].SetValue(true);
 
 
-					effect.Parameters["NormalMap"].SetValue((Texture)weaponTexturesN[0]);
-					effect.Parameters["Texture"].SetValue((Texture)cloudTex);
+					effect.Parameters["NormalMap"].SetValue(weaponTexturesN[0]);
+					effect.Parameters["Texture"].SetValue(cloudTex);
 					effect.Parameters["SpecularPower"].SetValue(10);
 					effect.Parameters["LightColor"].SetValue(new Vector4(1.5f, -0.25f, -0.25f, -10f));
 					// The picked item's fog distances are twice the shared values.

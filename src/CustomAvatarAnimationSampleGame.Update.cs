@@ -46,20 +46,20 @@ namespace TheNeverEndingGame
             if (Guide.IsTrialMode) GameManager.isTrial = true;
             if (!Guide.IsTrialMode) GameManager.isTrial = false;
 
-            if (GameManager.currentGameState == (int)GameManager.GameState.TitleScreen)
+            if (GameManager.currentGameState == GameManager.GameState.TitleScreen)
             {
                 cameraArc = CameraDefaultArc;
                 cameraRotation = CameraDefaultRotation;
                 cameraDistance = CameraDefaultDistance;
             }
-            if (GameManager.currentGameState == (int)GameManager.GameState.Begin)
+            if (GameManager.currentGameState == GameManager.GameState.Begin)
             {
                 cameraArc = CameraDefaultArc;
                 cameraRotation = CameraDefaultRotation;
                 cameraDistance = 280;
             }
 
-            if (GameManager.currentGameState == (int)GameManager.GameState.Init)
+            if (GameManager.currentGameState == GameManager.GameState.Init)
             {
                 // runOnceCam allows only one camera refresh for each entry into the state. It is
                 // set back to 0 when the game returns to the title.
@@ -74,25 +74,25 @@ namespace TheNeverEndingGame
                 if (GamePad.GetState(PlayerIndex.One).Buttons.Start == ButtonState.Pressed)
                 {
                     playerIndex = PlayerIndex.One;
-                    GameManager.currentGameState = (int)GameManager.GameState.TitleScreen;
+                    GameManager.currentGameState = GameManager.GameState.TitleScreen;
                     LoadAvatar(Gamer.SignedInGamers[playerIndex]);
                 }
                 if (GamePad.GetState(PlayerIndex.Two).Buttons.Start == ButtonState.Pressed)
                 {
                     playerIndex = PlayerIndex.Two;
-                    GameManager.currentGameState = (int)GameManager.GameState.TitleScreen;
+                    GameManager.currentGameState = GameManager.GameState.TitleScreen;
                     LoadAvatar(Gamer.SignedInGamers[playerIndex]);
                 }
                 if (GamePad.GetState(PlayerIndex.Three).Buttons.Start == ButtonState.Pressed)
                 {
                     playerIndex = PlayerIndex.Three;
-                    GameManager.currentGameState = (int)GameManager.GameState.TitleScreen;
+                    GameManager.currentGameState = GameManager.GameState.TitleScreen;
                     LoadAvatar(Gamer.SignedInGamers[playerIndex]);
                 }
                 if (GamePad.GetState(PlayerIndex.Four).Buttons.Start == ButtonState.Pressed)
                 {
                     playerIndex = PlayerIndex.Four;
-                    GameManager.currentGameState = (int)GameManager.GameState.TitleScreen;
+                    GameManager.currentGameState = GameManager.GameState.TitleScreen;
                     LoadAvatar(Gamer.SignedInGamers[playerIndex]);
                 }
 
@@ -127,18 +127,18 @@ namespace TheNeverEndingGame
             {
                 GameManager.saveGameNow = false;
                 GameManager.loadGameNow = false;
-                GameManager.currentGameState = (int)GameManager.GameState.SaveDeviceMessage;
+                GameManager.currentGameState = GameManager.GameState.SaveDeviceMessage;
             }
 
-            if (GameManager.currentGameState == (int)GameManager.GameState.SaveDeviceMessage)
+            if (GameManager.currentGameState == GameManager.GameState.SaveDeviceMessage)
             {
                 if (inputManager.APressed)
                 {
                     inputManager.APressed = false;
-                    GameManager.currentGameState = (int)GameManager.GameState.TitleScreen;
+                    GameManager.currentGameState = GameManager.GameState.TitleScreen;
                 }
             }
-            if (GameManager.currentGameState == (int)GameManager.GameState.TitleScreen)
+            if (GameManager.currentGameState == GameManager.GameState.TitleScreen)
             {
                 GameManager.gamePlus = false;
                 if (how2PlayColorFade > 0) how2PlayColorFade -= 0.05f;
@@ -160,13 +160,13 @@ namespace TheNeverEndingGame
                 if (inputManager.APressed)
                 {
                     GameManager.loadGameNow = true;
-                    GameManager.currentGameState = (int)GameManager.GameState.Begin;
+                    GameManager.currentGameState = GameManager.GameState.Begin;
 
                     inputManager.APressed = false;
                 }
 
                 if (inputManager.XPressed)
-                { GameManager.currentGameState = (int)GameManager.GameState.Instructions; how2PlayColorFade = 0; inputManager.XPressed = false; }
+                { GameManager.currentGameState = GameManager.GameState.Instructions; how2PlayColorFade = 0; inputManager.XPressed = false; }
 
                 if (inputManager.YPressed && GameManager.isTrial)//BUY KEY
                 {
@@ -188,23 +188,23 @@ namespace TheNeverEndingGame
                 {how2PlayColorFade = 0;}
             }
 
-            if (GameManager.currentGameState == (int)GameManager.GameState.Instructions)
+            if (GameManager.currentGameState == GameManager.GameState.Instructions)
             {
                 how2PlayColorFade += 0.025f; if (how2PlayColorFade >= 1) how2PlayColorFade = 1;
 
                 if (inputManager.APressed)
-                { GameManager.currentGameState = (int)GameManager.GameState.TitleScreen; inputManager.APressed = false; }
+                { GameManager.currentGameState = GameManager.GameState.TitleScreen; inputManager.APressed = false; }
             }
 
 
-            if (GameManager.currentGameState == (int)GameManager.GameState.Game && !GameManager.isPaused)
+            if (GameManager.currentGameState == GameManager.GameState.Game && !GameManager.isPaused)
             {
                 GameManager.CheckLevelWon(gems, elapsedTime);
             }
           
             // This block runs on every frame the state stays Begin. Camera values set later in it
             // overwrite earlier ones, so the per-level cases below win over the defaults.
-            if (GameManager.currentGameState == (int)GameManager.GameState.Begin)
+            if (GameManager.currentGameState == GameManager.GameState.Begin)
             {
                 this.FOVMOD = 179;
                 this.projection = Matrix.CreatePerspectiveFieldOfView(MathHelper.ToRadians(FOVMOD), this.GraphicsDevice.Viewport.AspectRatio, 1.0f, 2500.0f);
@@ -291,7 +291,7 @@ namespace TheNeverEndingGame
             }
            
 
-            if (GameManager.currentGameState == (int)GameManager.GameState.GoodBye)
+            if (GameManager.currentGameState == GameManager.GameState.GoodBye)
             {
                 world = Matrix.Identity;
                 FormulasForDrawing.SetActiveForm();
@@ -304,12 +304,12 @@ namespace TheNeverEndingGame
                 }
             }
 
-            if (GameManager.currentGameState == (int)GameManager.GameState.Game && !GameManager.isPaused
+            if (GameManager.currentGameState == GameManager.GameState.Game && !GameManager.isPaused
                 && !GameManager.cameraZoomOut) menuManager.Update(inputManager, gunManager, runeManager);
 
             if (GameManager.cameraZoomOut || GameManager.menuVisible || GameManager.isPaused ) GameManager.showMSGActivateSoulBeacon = false;
 
-            if (GameManager.currentGameState == (int)GameManager.GameState.Game && !GameManager.cameraZoomOut)
+            if (GameManager.currentGameState == GameManager.GameState.Game && !GameManager.cameraZoomOut)
             {
                 if (Gamer.SignedInGamers[playerIndex] == null) GameManager.savingEnabled = false;
                 // The field of view starts at 179 degrees in Begin. It narrows by
@@ -341,7 +341,7 @@ namespace TheNeverEndingGame
                 {
                     if (currentGamePadState.Buttons.X == ButtonState.Pressed)//Give up, back title
                     {
-                        GameManager.currentGameState = (int)GameManager.GameState.TitleScreen;
+                        GameManager.currentGameState = GameManager.GameState.TitleScreen;
                         GameManager.isPaused = false;
 
                         world = Matrix.Identity;
@@ -374,7 +374,7 @@ namespace TheNeverEndingGame
                     if (currentGamePadState.Buttons.A == ButtonState.Pressed && GameManager.playerDead)//Get rez
                     {
 
-                        GameManager.currentGameState = (int)GameManager.GameState.Begin;
+                        GameManager.currentGameState = GameManager.GameState.Begin;
                    
                         GameManager.isPaused = false;
                
@@ -536,7 +536,7 @@ namespace TheNeverEndingGame
 
         private void UpdateCameraChaseTarget()
         {
-            if (GameManager.currentGameState == (int)GameManager.GameState.Game && !GameManager.isPaused && !GameManager.menuVisible && !GameManager.playerDead)
+            if (GameManager.currentGameState == GameManager.GameState.Game && !GameManager.isPaused && !GameManager.menuVisible && !GameManager.playerDead)
             {
                 // B toggles the zoom only after timeFromMenu passes its limit. Otherwise the check
                 // below can still close an open zoom, but it never opens one.

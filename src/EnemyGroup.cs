@@ -215,15 +215,15 @@ namespace TheNeverEndingGame
                     // number times enemySize spreads enemies along that side. With enemySize 10,
                     // slot 5 sits 6 ahead and 5 to the left.
                     if (i % 5 == 0)
-                        enemiesMat[i].Translation = player.Forward * 6 + player.Left * (float)i * enemySize / 10 + player.Up * 2;
+                        enemiesMat[i].Translation = player.Forward * 6 + player.Left * i * enemySize / 10 + player.Up * 2;
                     if (i % 5 == 1)
-                        enemiesMat[i].Translation = player.Backward * 6 + player.Left * (float)i * enemySize / 5 + player.Up * 2;
+                        enemiesMat[i].Translation = player.Backward * 6 + player.Left * i * enemySize / 5 + player.Up * 2;
                     if (i % 5 == 2)
-                        enemiesMat[i].Translation = player.Left * 6 + player.Forward * (float)i * enemySize / 5 + player.Up * 2;
+                        enemiesMat[i].Translation = player.Left * 6 + player.Forward * i * enemySize / 5 + player.Up * 2;
                     if (i % 5 == 3)
-                        enemiesMat[i].Translation = player.Right * 6 + player.Backward * (float)i * enemySize / 5 + player.Up * 2;
+                        enemiesMat[i].Translation = player.Right * 6 + player.Backward * i * enemySize / 5 + player.Up * 2;
                     if (i % 5 == 4)
-                        enemiesMat[i].Translation = player.Right * 6 + player.Backward * 6 + player.Forward * (float)i * enemySize / 5 + player.Up * 2;
+                        enemiesMat[i].Translation = player.Right * 6 + player.Backward * 6 + player.Forward * i * enemySize / 5 + player.Up * 2;
 
 
                     i = i + 1;

@@ -80,7 +80,7 @@ namespace TheNeverEndingGame
         public static void PlayerHitCheck(int enemyAttackPower)
         {
             showHitNow = true;
-            enemyAttackPower = 13 + 2 *  LMBeta.currentLevel - ((int)JALRIFEN.upgradeLevels[2] * 3);
+            enemyAttackPower = 13 + 2 *  LMBeta.currentLevel - (JALRIFEN.upgradeLevels[2] * 3);
             // The hit flag and the death check still run in god mode; only the life loss is
             // skipped.
             if(!godMode)

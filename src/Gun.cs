@@ -410,7 +410,6 @@ namespace TheNeverEndingGame
             
             foreach (float g in forwardFactor)
             {
-                float v = (float)(g);
                 
                 //move bullet if alive
                 if (bulletsAlive[count] == true)
