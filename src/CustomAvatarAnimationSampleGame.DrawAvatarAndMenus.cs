@@ -22,10 +22,10 @@ namespace TheNeverEndingGame
             {
                 if (treasure.treasureAlive[j])
                 {
-                    // Distance culling: only treasure within CAMERA_BOUNDS_PADDING of the ship is
+                    // Distance culling: only treasure within 30 units of the ship is
                     // drawn. The scale is size/100 + 0.1, so size 50 gives 0.6 and size 0 still
                     // gives 0.1.
-                    if (CenterDistance.DistanceV(ship.world.Translation, treasure.treasureMat[j].Translation) < CAMERA_BOUNDS_PADDING)
+                    if (CenterDistance.DistanceV(ship.world.Translation, treasure.treasureMat[j].Translation) < 30)
 
                         DrawNormTreasure(treasureModels[treasure.treasureType[j]], treasure.treasureMat[j], ship.world.Translation,
                             treasure.treasureSize[j] / 100.0f + 0.1f, TreasureStatic.colorMods[treasure.treasureType[j]].ToVector4(), false, j);

@@ -235,8 +235,8 @@ namespace TheNeverEndingGame
                     effect.Parameters["Texture"].SetValue(weaponTextures[1]);
                     effect.Parameters["SpecularPower"].SetValue(10);
                     // Each channel pulses at its own rate. Red runs 0.5 to 1.5, and green and blue
-                    // run 0 to 1. Red's rate is tied to CameraDefaultDistance.
-                    effect.Parameters["LightColor"].SetValue(new Vector4(1f + (float)System.Math.Sin(rotate * CameraDefaultDistance) / 2, 0.5f + (float)System.Math.Sin(rotate * 20) / 2, 0.5f + (float)System.Math.Sin(rotate * 15) / 2, 1f));
+                    // run 0 to 1, at 25, 20 and 15 times rotate.
+                    effect.Parameters["LightColor"].SetValue(new Vector4(1f + (float)System.Math.Sin(rotate * 25) / 2, 0.5f + (float)System.Math.Sin(rotate * 20) / 2, 0.5f + (float)System.Math.Sin(rotate * 15) / 2, 1f));
                 }
                 mesh.Draw();
             }

@@ -264,9 +264,9 @@ namespace TheNeverEndingGame
 					effect.Parameters["Projection"].SetValue(camera.Projection);
 					effect.Parameters["LightPosition"].SetValue(lightPosition);
 					// Ambient is the shared ambient colour darkened by
-					// CAMERA_RUNNING_JUMP_MULTIPLIER on the RGB channels only, with lightMod
+					// 1.5 on the RGB channels only, with lightMod
 					// added. The alpha channel is changed only by lightMod.
-					effect.Parameters["AmbientLightColor"].SetValue(ambientLightColor - new Vector4(CAMERA_RUNNING_JUMP_MULTIPLIER, CAMERA_RUNNING_JUMP_MULTIPLIER, CAMERA_RUNNING_JUMP_MULTIPLIER, 0.0f) + lightMod);
+					effect.Parameters["AmbientLightColor"].SetValue(ambientLightColor - new Vector4(1.5f, 1.5f, 1.5f, 0.0f) + lightMod);
 					effect.Parameters["texCoordScale"].SetValue(20);
 
 

@@ -48,7 +48,7 @@ namespace TheNeverEndingGame
                         // The gun spins about Y by rotate*10 + rotateM/3 + count. The last
                         // translation is a small vertical bob of sin(rotate*50) divided by the
                         // camera distance.
-                        currentEffect.Parameters["World"].SetValue(Matrix.CreateScale(scale) * Matrix.CreateRotationY((rotate * 10) + (rotateM / 3) + count) * world * Matrix.CreateTranslation(Matrix.Identity.Up * (float)Math.Sin((rotate * 50)) / CustomAvatarAnimationSampleGame.CameraDefaultDistance));
+                        currentEffect.Parameters["World"].SetValue(Matrix.CreateScale(scale) * Matrix.CreateRotationY((rotate * 10) + (rotateM / 3) + count) * world * Matrix.CreateTranslation(Matrix.Identity.Up * (float)Math.Sin((rotate * 50)) / 25));
                         // This stores the scaled world matrix moved 2 units forward, 1 unit right
                         // and 0.6 down, taken from world's own axes.
                         matTrueFront = world * Matrix.CreateScale(scale) * Matrix.CreateTranslation(world.Forward * 2 + world.Right * 1 + world.Down * 0.6f);

@@ -239,7 +239,7 @@ namespace TheNeverEndingGame
 
                     cameraArc = -0.47119868f;
                     cameraRotation = 1.25f * MathHelper.Pi;
-                    cameraDistance = CAMERA_BOUNDS_PADDING;
+                    cameraDistance = 30f;
                 }
                 if (this.avatarRenderer != null) enemyManager.SpawnEnemies(this.avatarRenderer.World);
 
@@ -313,8 +313,8 @@ namespace TheNeverEndingGame
             {
                 if (Gamer.SignedInGamers[playerIndex] == null) GameManager.savingEnabled = false;
                 // The field of view starts at 179 degrees in Begin. It narrows by
-                // CAMERA_RUNNING_JUMP_MULTIPLIER each frame until it stops at 45.
-                FOVMOD -= CAMERA_RUNNING_JUMP_MULTIPLIER;
+                // 1.5 degrees each frame until it stops at 45.
+                FOVMOD -= 1.5f;
                 if (FOVMOD <= 45) FOVMOD = 45;
                 this.projection = Matrix.CreatePerspectiveFieldOfView(MathHelper.ToRadians(FOVMOD), this.GraphicsDevice.Viewport.AspectRatio, 1.0f, 2500.0f);
 
@@ -498,12 +498,12 @@ namespace TheNeverEndingGame
      * Matrix.CreateRotationZ(turnTime) * Matrix.CreateTranslation(this.ship.World.Translation+new Vector3(0,BigOffset*5,1.1f+BigOffset/2));
         }
         /// <summary>
-        /// The pick matrix is moved forward from the avatar by CAMERA_RUNNING_JUMP_MULTIPLIER. It
+        /// The pick matrix is moved forward from the avatar by 1.5. It
         /// moves up or down instead when the left stick is past ±0.6, and is then lifted by 0.75.
         /// </summary>
         public Matrix GetPickMat()
         {
-            float pickUpExtend = CAMERA_RUNNING_JUMP_MULTIPLIER;
+            float pickUpExtend = 1.5f;
             Matrix mod = GetAvatarMat() * Matrix.CreateTranslation(GetAvatarMat().Forward * (pickUpExtend));
             if (currentGamePadState.ThumbSticks.Left.Y > 0.6f)
             {
@@ -635,13 +635,13 @@ namespace TheNeverEndingGame
 
                     bool playnow = true;
                     // A hit sound plays at most once every 60 frames. A mana-low sound plays at
-                    // most once every 34 frames, and a move sound waits CameraDefaultDistance
+                    // most once every 34 frames, and a move sound waits 25
                     // frames.
                     if (SoundManager.sinceLastHit < 60 && SoundManager.soundsToPlay[sCur] == 2)
                     {
                         playnow = false;
                     }
-                    if (SoundManager.sinceLastMove < CameraDefaultDistance && SoundManager.soundsToPlay[sCur] == 9)
+                    if (SoundManager.sinceLastMove < 25 && SoundManager.soundsToPlay[sCur] == 9)
                     {
                         playnow = false;
                     }
@@ -650,8 +650,8 @@ namespace TheNeverEndingGame
                         playnow = false;
                     }
                     // This counter advances once per queued sound, not per frame. It wraps to 0
-                    // after passing CAMERA_BOUNDS_PADDING.
-                    SoundManager.sinceLastSwap++; if (SoundManager.sinceLastSwap > CAMERA_BOUNDS_PADDING) SoundManager.sinceLastSwap = 0;
+                    // after passing 30.
+                    SoundManager.sinceLastSwap++; if (SoundManager.sinceLastSwap > 30) SoundManager.sinceLastSwap = 0;
 
                     if (playnow)
                     {
