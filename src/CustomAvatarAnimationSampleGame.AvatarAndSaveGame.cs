@@ -171,7 +171,7 @@ namespace TheNeverEndingGame
             
             Vector3 storeCamPos = cameraPosition;
 
-            if ((GameManager.currentGameState == 1 || GameManager.currentGameState == 0))
+            if ((GameManager.currentGameState == GameManager.GameState.TitleScreen || GameManager.currentGameState == GameManager.GameState.Init))
             {
 
                 cameraPosition = storeCamPos;

@@ -47,7 +47,7 @@ namespace TheNeverEndingGame
 
             // State 3 means "load the level". The block ends by switching to state 4, so the load
             // runs once per entry into state 3 and never while the player is dead.
-            if (GameManager.currentGameState == 3)
+            if (GameManager.currentGameState == GameManager.GameState.Begin)
             {
                 if (!GameManager.playerDead)
                 {
@@ -166,7 +166,7 @@ namespace TheNeverEndingGame
                         index++;
                     }
 
-                    GameManager.currentGameState = 4;
+                    GameManager.currentGameState = GameManager.GameState.Game;
 
                     doDraw = false;
 
@@ -232,7 +232,7 @@ namespace TheNeverEndingGame
                                 index++;
                             }
 
-                            GameManager.currentGameState = 4;
+                            GameManager.currentGameState = GameManager.GameState.Game;
 
                             MatTemp++;
                         }
@@ -251,7 +251,7 @@ namespace TheNeverEndingGame
                 }
             }
 
-            if (GameManager.currentGameState == 1 || GameManager.currentGameState == 0 || GameManager.currentGameState == 2 || GameManager.currentGameState == 9)
+            if (GameManager.currentGameState == GameManager.GameState.TitleScreen || GameManager.currentGameState == GameManager.GameState.Init || GameManager.currentGameState == (int)eeGameStates.LevelSelect || GameManager.currentGameState == GameManager.GameState.Instructions)
             {
                 rotate += 0.0005f;
                 
@@ -261,7 +261,7 @@ namespace TheNeverEndingGame
             }
 
 
-            if (GameManager.currentGameState == 4)
+            if (GameManager.currentGameState == GameManager.GameState.Game)
             {
                 graphics.GraphicsDevice.DepthStencilState = DepthStencilState.Default;
 
@@ -504,7 +504,7 @@ namespace TheNeverEndingGame
 
             base.Draw(gameTime);
 
-            if (GameManager.currentGameState == 4)
+            if (GameManager.currentGameState == GameManager.GameState.Game)
             {
                 doDraw = true;
 
@@ -521,7 +521,7 @@ namespace TheNeverEndingGame
             // the method. Any path that returns early must still call End.
             spriteBatch.Begin();
 
-            if (GameManager.currentGameState == 4)
+            if (GameManager.currentGameState == GameManager.GameState.Game)
             {
 
                 if (GameManager.menuVisible)
@@ -678,7 +678,7 @@ namespace TheNeverEndingGame
                         GameManager.menuVisible = false;
                         menuManager.currentSubMenu = -1;
                         menuManager.currentSelection = 0;
-                        GameManager.currentGameState = 1;
+                        GameManager.currentGameState = GameManager.GameState.TitleScreen;
 
                     }
                 }
@@ -712,14 +712,14 @@ namespace TheNeverEndingGame
                 }
             }
 
-            if (GameManager.currentGameState == 4)
+            if (GameManager.currentGameState == GameManager.GameState.Game)
             {
                 DrawRunes();
                 if (!GameManager.cameraZoomOut)
-                    if (menuManager.currentSubMenu == 4)
+                    if (menuManager.currentSubMenu == (int)eeMMGameMenu.BaneRifle)
                         DrawNormEGunsMenuBane(gunModels[0], ship.World.Translation + ship.World.Forward, .25f, Matrix.Identity * ship.World, 0, 0, 0, true, false);
                 if (!GameManager.cameraZoomOut)
-                    if (menuManager.currentSubMenu == 5)
+                    if (menuManager.currentSubMenu == (int)eeMMGameMenu.Hellfire)
                         DrawNormEGunsMenu(gunModels[1], ship.World.Translation + ship.World.Forward, .275f, Matrix.Identity * ship.World, 0, 0, 0, true, false);
 
 
@@ -779,7 +779,7 @@ namespace TheNeverEndingGame
 
 
 
-            if (GameManager.currentGameState == 2)
+            if (GameManager.currentGameState == (int)eeGameStates.LevelSelect)
             {
 
                 int spacingFont = 50;
@@ -810,13 +810,13 @@ namespace TheNeverEndingGame
                 // press.
                 if (inputManager.BPressed)
                 {
-                    GameManager.currentGameState = 1;
+                    GameManager.currentGameState = GameManager.GameState.TitleScreen;
 
                     inputManager.BPressed = false;
                 }
                 if (inputManager.APressed)
                 {
-                    GameManager.currentGameState = 3;
+                    GameManager.currentGameState = GameManager.GameState.Begin;
                     inputManager.APressed = false;
                 }
 
@@ -844,7 +844,7 @@ namespace TheNeverEndingGame
             }
 
 
-            if (GameManager.currentGameState == 1 || GameManager.currentGameState == 9)
+            if (GameManager.currentGameState == GameManager.GameState.TitleScreen || GameManager.currentGameState == GameManager.GameState.Instructions)
             {
 
                 int spacingFont = 40;
@@ -879,13 +879,13 @@ namespace TheNeverEndingGame
 
             }
 
-            if (GameManager.currentGameState == 0)
+            if (GameManager.currentGameState == GameManager.GameState.Init)
             {
                 spriteBatch.Draw((sinCover), new Vector2(0, 0), Color.White);
                 spriteBatch.DrawString(spriteFountN, " PRESS START", new Vector2(529, 525), Color.Black);
                 spriteBatch.DrawString(spriteFountN, " PRESS START", new Vector2(529, 525) + new Vector2(1, 1), Color.White);
             }
-            if (GameManager.currentGameState == 8)
+            if (GameManager.currentGameState == GameManager.GameState.SaveDeviceMessage)
             {
                 spriteBatch.DrawString(spriteFountN, "Save/load error, press A to continue", new Vector2(325f, 250f), Color.Black);
                 spriteBatch.DrawString(spriteFountN, "Save/load error, press A to continue", new Vector2(325f, 250f) + new Vector2(1, 1), Color.White);
@@ -893,11 +893,11 @@ namespace TheNeverEndingGame
 
             // The how-to-play image fades in by how2PlayColorFade over the title screen, the help
             // state, and sub-menu 9.
-            if (GameManager.currentGameState == 9 || GameManager.currentGameState == 1 || menuManager.currentSubMenu == 9)
+            if (GameManager.currentGameState == GameManager.GameState.Instructions || GameManager.currentGameState == GameManager.GameState.TitleScreen || menuManager.currentSubMenu == MenuManager.Menu.Instructions)
             {
                 spriteBatch.Draw((texHow2Play2), new Vector2(0, 0), Color.Lerp(Color.Transparent, Color.White, how2PlayColorFade));
 
-                if (GameManager.currentGameState == 9)
+                if (GameManager.currentGameState == GameManager.GameState.Instructions)
                 {
                     spriteBatch.DrawString(spriteFountN, "A - Return", new Vector2(550f, 600f), Color.Black);
                     spriteBatch.DrawString(spriteFountN, "A - Return", new Vector2(550f, 600f) + new Vector2(1, 1), Color.White);

@@ -182,23 +182,23 @@ namespace TheNeverEndingGame
             {
                 if (menuManager.currentSubMenu == -1)
                     DrawMenu(menuManager.txtGameMenu, 50, 0, 128, 72);
-                if (menuManager.currentSubMenu == 0)
+                if (menuManager.currentSubMenu == (int)eeMMGameMenu.WeaponUpgrades)
                     DrawMenu(menuManager.txtGunUpgrades, 50, 0, 128, 72);
-                if (menuManager.currentSubMenu == 4)
+                if (menuManager.currentSubMenu == (int)eeMMGameMenu.BaneRifle)
                     DrawMenuBane(menuManager.txtGunStats, 50, 0, 475, 150);
-                if (menuManager.currentSubMenu == 5)
+                if (menuManager.currentSubMenu == (int)eeMMGameMenu.Hellfire)
                     DrawMenuHellfire(menuManager.txtGunStats, 50, 0, 475, 150);
-                if (menuManager.currentSubMenu == 1)
+                if (menuManager.currentSubMenu == (int)eeMMGameMenu.BulletEnchantments)
                     DrawMenuSpell(menuManager.txtBulletEnchantments, 50, 0, 300, 150);
                 // equipNow forces the rune menu and also suppresses the equip menu below, so the
                 // two are never drawn together.
-                if(menuManager.currentSubMenu == 3||runeManager.equipNow)
+                if(menuManager.currentSubMenu == (int)eeMMGameMenu.Inventory||runeManager.equipNow)
                     DrawMenuRunes();
-                if (menuManager.currentSubMenu == 2&&!runeManager.equipNow)
+                if (menuManager.currentSubMenu == (int)eeMMGameMenu.EquipRunes&&!runeManager.equipNow)
                     DrawMenuRunesEquip();
-                if (menuManager.currentSubMenu == 6)
+                if (menuManager.currentSubMenu == (int)eeMMGameMenu.SoulBeaconMain)
                     DrawMenu(menuManager.txtSoulBeacon, 50, 0, 128, 72);
-                if (menuManager.currentSubMenu == 7)
+                if (menuManager.currentSubMenu == (int)eeMMGameMenu.ShowLevels)
                 {
                     DrawMenuLevels(menuManager.txtLevels, 32, 0, 128, 72);
                     // incUD is 0, so the prompt stays fixed at (460,500) whatever the selection.
@@ -206,7 +206,7 @@ namespace TheNeverEndingGame
                     spriteBatch.DrawString(spriteFountN, "A-Transport to Level", new Vector2(incFB - 1, startY - 1 + incUD * menuManager.currentSelection), Color.Lerp(Color.Black, Color.Transparent, 0f));
                     spriteBatch.DrawString(spriteFountN, "A-Transport to Level", new Vector2(incFB, startY + incUD * menuManager.currentSelection), Color.Lerp(Color.White, Color.Red, 0f));
                 }
-                if (menuManager.currentSubMenu == 10)
+                if (menuManager.currentSubMenu == (int)eeMMGameMenu.CraftItems)
                 {
                     DrawMenuCraft(JALRIFEN.upgradeNames, 40, 0, 128, 256);
                     int incFB = 460, startY = 500, incUD = 0;

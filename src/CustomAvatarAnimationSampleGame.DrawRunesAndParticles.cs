@@ -114,7 +114,7 @@ namespace TheNeverEndingGame
                     spriteBatch.DrawString(spriteFountN, RuneStatic.txtRunes[runeManager.runesIDDisplay[(int)runeManager.runDisplayOffset]] + " (x" + runeManager.numRunesByType[runeManager.runesIDDisplay[(int)runeManager.runDisplayOffset]] + ")\nEffect: " + RuneStatic.txtRunesDesc[runeManager.runesIDDisplay[(int)runeManager.runDisplayOffset]], new Vector2(incStartX - 1, incStartY - 1), Color.Lerp(Color.Black, Color.Transparent, 0.0f));
                     spriteBatch.DrawString(spriteFountN, RuneStatic.txtRunes[runeManager.runesIDDisplay[(int)runeManager.runDisplayOffset]] + " (x" + runeManager.numRunesByType[runeManager.runesIDDisplay[(int)runeManager.runDisplayOffset]] + ")\nEffect: " + RuneStatic.txtRunesDesc[runeManager.runesIDDisplay[(int)runeManager.runDisplayOffset]], new Vector2(incStartX, incStartY), Color.Lerp(Color.White, Color.Red, 0.0f));
                     // Sub-menu 3 is the only one that offers converting a rune to souls.
-                    if (menuManager.currentSubMenu == 3)
+                    if (menuManager.currentSubMenu == (int)eeMMGameMenu.Inventory)
                     {
                         // The soul value is 200 per step of rune id, starting at 200. For example,
                         // id 0 gives 200 and id 3 gives 800.
@@ -230,7 +230,7 @@ namespace TheNeverEndingGame
             int incLcnt1 = 0;
             // The owned-rune meshes are shown in sub-menu 3, or at any time while equipNow is set.
             // They are stacked 1/5 unit apart and scrolled by runDisplayOffset.
-            if (((GameManager.menuVisible && menuManager.currentSubMenu == 3) || runeManager.equipNow == true))
+            if (((GameManager.menuVisible && menuManager.currentSubMenu == (int)eeMMGameMenu.Inventory) || runeManager.equipNow == true))
             {
                 while (incLcnt1 < runeManager.numRuneTypesOwned)
                 {
@@ -245,7 +245,7 @@ namespace TheNeverEndingGame
             int incRuneEquippedLoop = 0;
             // The four equip slots are shown only in sub-menu 2 when not picking a rune. Sub-menu
             // 3 and equipNow draw the owned list instead, so the two lists never show together.
-            if (((GameManager.menuVisible && menuManager.currentSubMenu == 2 && !runeManager.equipNow)))
+            if (((GameManager.menuVisible && menuManager.currentSubMenu == (int)eeMMGameMenu.EquipRunes && !runeManager.equipNow)))
             {
                 while (incRuneEquippedLoop < 4)
                 {

@@ -24,12 +24,12 @@ namespace TheNeverEndingGame
         private Matrix view;
         private Matrix projection;
         /// <summary>
-        /// These starting values match the CameraDefault constants below; keep both sets in step so
-        /// a reset returns the camera to where it began.
+        /// The camera starts at the CameraDefault values below, so a reset returns it to where it
+        /// began.
         /// </summary>
-        private float cameraArc = -0.5711987f;
-        private float cameraRotation = 3.1415927f;
-        private float cameraDistance = 25f;
+        private float cameraArc = CameraDefaultArc;
+        private float cameraRotation = CameraDefaultRotation;
+        private float cameraDistance = CameraDefaultDistance;
         private const float CameraDefaultArc = -0.5711987f;
         private const float CameraDefaultRotation = 3.1415927f;
         private const float CameraDefaultDistance = 25f;

@@ -37,7 +37,7 @@ namespace TheNeverEndingGame
         }
 
         //SCENE A static variables - game state
-        public static int currentGameState = 0;
+        public static int currentGameState = GameState.Init;
         public static bool isPaused = false;
 
         //SCENE A static variables - player resources
@@ -297,7 +297,7 @@ namespace TheNeverEndingGame
 
                     }
 
-                    currentGameState = 3;
+                    currentGameState = GameState.Begin;
                     timeSinceLvlStart = 0;
             }
         }

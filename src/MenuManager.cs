@@ -86,7 +86,7 @@ namespace TheNeverEndingGame
                     fromZoomMenuCurrent = 0;
                     currentSelection = 0;
                     // The beacon always opens on submenu 6, never on the game menu (-1).
-                    currentSubMenu = 6; //6 is theBEACON
+                    currentSubMenu = (int)eeMMGameMenu.SoulBeaconMain; //6 is theBEACON
                     menuActive = false;
                     runeM.runDisplayOffset = 0;
                     GameManager.showMSGActivateSoulBeacon = false;
@@ -109,21 +109,21 @@ namespace TheNeverEndingGame
 
                     //GunUpgradeSub
                     if (currentSelection == 0 && inputManager.APressed) { inputManager.APressed = false;
-                        currentSelection = 0; currentSubMenu = 0;
+                        currentSelection = 0; currentSubMenu = (int)eeMMGameMenu.WeaponUpgrades;
                     }
 
                     //BulletFunction
                     if (currentSelection == 1 && inputManager.APressed) { inputManager.APressed = false;
-                        currentSelection = 0; currentSubMenu = 1;
+                        currentSelection = 0; currentSubMenu = (int)eeMMGameMenu.BulletEnchantments;
                     }
                     //Equip Runes Submenu
                     if (currentSelection == 2 && inputManager.APressed) { inputManager.APressed = false;
-                        currentSelection = 0; currentSubMenu = 2;
+                        currentSelection = 0; currentSubMenu = (int)eeMMGameMenu.EquipRunes;
                     }
 
                     //INVENTORY Submenu
                     if (currentSelection == 3 && inputManager.APressed) { inputManager.APressed = false;
-                        currentSelection = 0; currentSubMenu = 3;
+                        currentSelection = 0; currentSubMenu = (int)eeMMGameMenu.Inventory;
                     }
 
                     //Controls
@@ -131,7 +131,7 @@ namespace TheNeverEndingGame
                     {
                         inputManager.APressed = false;
                         // Submenu 9 only listens for B; the controls text is drawn elsewhere.
-                        currentSelection = 0; currentSubMenu = 9;
+                        currentSelection = 0; currentSubMenu = Menu.Instructions;
                     }
 
                     //EXIT MENU
@@ -140,14 +140,14 @@ namespace TheNeverEndingGame
 
 
                 //GUN UPGRADE MENU
-                if (currentSubMenu == 0){
+                if (currentSubMenu == (int)eeMMGameMenu.WeaponUpgrades){
                     if (inputManager.upPressed) { currentSelection--; SoundManager.AddSound(14); }
                     if (inputManager.downPressed) { currentSelection++; SoundManager.AddSound(14); }
                     this.MenuLRCycle(txtGunUpgrades.Length);
 
                     //Enter Submenu Select GUN TO EDIT - IF A PRESSED
                     if (currentSelection == 0 && inputManager.APressed) {inputManager.APressed = false; 
-                        currentSelection = 0; currentSubMenu = 4;
+                        currentSelection = 0; currentSubMenu = (int)eeMMGameMenu.BaneRifle;
                         // The stats are refreshed before the edit screen opens, so it shows
                         // current values.
                         gunM.ownedGuns[0].UpdateGunStatsBane();
@@ -155,7 +155,7 @@ namespace TheNeverEndingGame
                     if (currentSelection == 1 && inputManager.APressed)
                     {
                         inputManager.APressed = false;
-                        currentSelection = 0; currentSubMenu = 5;
+                        currentSelection = 0; currentSubMenu = (int)eeMMGameMenu.Hellfire;
                         gunM.ownedGuns[1].UpdateGunStatsHellfire();
                     }
                     
@@ -164,7 +164,7 @@ namespace TheNeverEndingGame
                 }
 
                 //GUN UPGRADE SUBMENU01 - EDIT BANE RIFLE
-                if (currentSubMenu == 4)
+                if (currentSubMenu == (int)eeMMGameMenu.BaneRifle)
                 {
                     if (inputManager.upPressed) { currentSelection--; SoundManager.AddSound(14); }
                     if (inputManager.downPressed) { currentSelection++; SoundManager.AddSound(14); }
@@ -175,11 +175,11 @@ namespace TheNeverEndingGame
                         // currentSelection is the stat row: 0 Damage, 1 Fire Rate, 2 Capacity,
                         // matching txtGunStats.
                         gunM.ownedGuns[0].UpgradeGun( currentSelection); } //GUN0 = BANE
-                    if (inputManager.BPressed) { currentSubMenu = 0; inputManager.BPressed = false; currentSelection = 0; }
+                    if (inputManager.BPressed) { currentSubMenu = (int)eeMMGameMenu.WeaponUpgrades; inputManager.BPressed = false; currentSelection = 0; }
                 }
 
                 //GUN UPGRADE SUBMENU02 - EDIT HELLFIRE
-                if (currentSubMenu == 5)
+                if (currentSubMenu == (int)eeMMGameMenu.Hellfire)
                 {
                     if (inputManager.upPressed) { currentSelection--; SoundManager.AddSound(14); }
                     if (inputManager.downPressed) { currentSelection++; SoundManager.AddSound(14); }
@@ -188,11 +188,11 @@ namespace TheNeverEndingGame
                         gunM.ownedGuns[1].UpgradeGun( currentSelection); } //GUN1 = HELLFIRE
 
                     //IF B PRESSED BACK TO GUN SUBMENU
-                    if (inputManager.BPressed) { currentSubMenu = 0; inputManager.BPressed = false; currentSelection = 1; }
+                    if (inputManager.BPressed) { currentSubMenu = (int)eeMMGameMenu.WeaponUpgrades; inputManager.BPressed = false; currentSelection = 1; }
                 }
 
                 //GUN ENCHANTMENTS 
-                if (currentSubMenu == 1)
+                if (currentSubMenu == (int)eeMMGameMenu.BulletEnchantments)
                 {
                     if (inputManager.upPressed) { currentSelection--; SoundManager.AddSound(14); }
                     if (inputManager.downPressed) { currentSelection++; SoundManager.AddSound(14); }
@@ -209,7 +209,7 @@ namespace TheNeverEndingGame
                     if (inputManager.BPressed) { currentSubMenu = -1; inputManager.BPressed = false; currentSelection = 1; }
                 }
                 //RUNES MENU
-                if (currentSubMenu == 2 && !(runeM.equipNow)) { //RUNE EQUIP MENU
+                if (currentSubMenu == (int)eeMMGameMenu.EquipRunes && !(runeM.equipNow)) { //RUNE EQUIP MENU
                     if (inputManager.upPressed) { currentSelection--; SoundManager.AddSound(14); }
                     if (inputManager.downPressed) { currentSelection++; SoundManager.AddSound(14); }
                     // Four rune slots are hard-coded here and do not depend on any text array.
@@ -230,7 +230,7 @@ namespace TheNeverEndingGame
                     if (inputManager.BPressed) { currentSubMenu = -1; inputManager.BPressed = false; currentSelection = 2; runeM.runDisplayOffset = 0; }
                 }
                 //RUNES INVENTORY MENU
-                if (currentSubMenu == 3)
+                if (currentSubMenu == (int)eeMMGameMenu.Inventory)
                 {
                     // numRuneTypesOwned can shrink between visits, so a stale offset is reset to 0
                     // before scrolling.
@@ -291,7 +291,7 @@ namespace TheNeverEndingGame
 
                 //SOUL BEACON FUNCTION
 
-                if (currentSubMenu == 6)
+                if (currentSubMenu == (int)eeMMGameMenu.SoulBeaconMain)
                 {
                     if (inputManager.upPressed) { currentSelection--; SoundManager.AddSound(14); }
                     if (inputManager.downPressed) { currentSelection++; SoundManager.AddSound(14); }
@@ -302,7 +302,7 @@ namespace TheNeverEndingGame
                     {
                         inputManager.APressed = false;
                         // The level list opens with the cursor on the current level.
-                        currentSelection = LMBeta.currentLevel; currentSubMenu = 7;
+                        currentSelection = LMBeta.currentLevel; currentSubMenu = (int)eeMMGameMenu.ShowLevels;
                     }
 
                     //TELEPORT TO JALRIFEN
@@ -310,7 +310,7 @@ namespace TheNeverEndingGame
                     {
                         inputManager.APressed = false;
                         // This row is labelled Craft Items; submenu 10 is the crafting list.
-                        currentSelection = 0; currentSubMenu = 10; // 10 IS THE SOUL BEACON ON JALRIFEN MENU
+                        currentSelection = 0; currentSubMenu = (int)eeMMGameMenu.CraftItems; // 10 IS THE SOUL BEACON ON JALRIFEN MENU
                     }
                     //SAVE GAME NOW
                     if (currentSelection == 2 && inputManager.APressed)
@@ -346,7 +346,7 @@ namespace TheNeverEndingGame
                 //ODO's Nook
 
 
-                if (currentSubMenu == 10)
+                if (currentSubMenu == (int)eeMMGameMenu.CraftItems)
                 {
                     if (inputManager.upPressed) { currentSelection--; SoundManager.AddSound(14); }
                     if (inputManager.downPressed) { currentSelection++; SoundManager.AddSound(14); }
@@ -362,13 +362,13 @@ namespace TheNeverEndingGame
 
 
                     //EXIT MENU
-                    if (inputManager.BPressed) { inputManager.BPressed = false; currentSubMenu = 6; currentSelection = 0; } //GO BACK TO SOUL BEACON SUBMENU
+                    if (inputManager.BPressed) { inputManager.BPressed = false; currentSubMenu = (int)eeMMGameMenu.SoulBeaconMain; currentSelection = 0; } //GO BACK TO SOUL BEACON SUBMENU
                 }
                 
 
 
                 //SELECT ROOM WE WANT TO GO TO NOW
-                if (currentSubMenu == 7)
+                if (currentSubMenu == (int)eeMMGameMenu.ShowLevels)
                 {
 
                     if (inputManager.upPressed) { currentSelection--; SoundManager.AddSound(14); }
@@ -411,13 +411,13 @@ namespace TheNeverEndingGame
                     }
 
                     //IF B PRESSED BACK TO BEACON SUBMENU
-                    if (inputManager.BPressed) { inputManager.BPressed = false; currentSubMenu = 6; currentSelection = 0; } //GO BACK TO SOUL BEACON SUBMENU
+                    if (inputManager.BPressed) { inputManager.BPressed = false; currentSubMenu = (int)eeMMGameMenu.SoulBeaconMain; currentSelection = 0; } //GO BACK TO SOUL BEACON SUBMENU
                 }
 
 
                 //SHOW CONTROLS
 
-                if (currentSubMenu == 9)
+                if (currentSubMenu == Menu.Instructions)
                 {
                     //IF B PRESSED BACK TO GAME MENU
                     if (inputManager.BPressed) { currentSubMenu = -1; inputManager.BPressed = false; currentSelection = 4; }
