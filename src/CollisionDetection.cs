@@ -57,7 +57,7 @@ namespace TheNeverEndingGame
                             GameManager.playerFramesSinceLastHit = 0;
 
                             // Rune effect 0 lowers the attack power, which never drops below 6.
-                            int calcPower = (int)(egn.attackPower) - runeManager.runeEffects[0];
+                            int calcPower = (int)(egn.attackPower) - runeManager.runeEffects[(int)eeRuneEffects.DamageReduction];
                             if (calcPower < 6)
                                 calcPower = 6;
 

@@ -316,11 +316,11 @@ namespace TheNeverEndingGame
 
             // The indices in upgradeLevels do not follow the field order. Knee pads are 0,
             // backpack 1, bronze armour 2, cat amulet 3 and radiant amulet 4.
-            data.levKneePads = JALRIFEN.upgradeLevels[0];
-            data.levBronzeArmor = JALRIFEN.upgradeLevels[2];
-            data.levCatAmulet = JALRIFEN.upgradeLevels[3];
-            data.levLargeBackpack = JALRIFEN.upgradeLevels[1];
-            data.levRadiantAmulet = JALRIFEN.upgradeLevels[4];
+            data.levKneePads = JALRIFEN.upgradeLevels[(int)eeJALRIFEN.KneePads];
+            data.levBronzeArmor = JALRIFEN.upgradeLevels[(int)eeJALRIFEN.BronzeArmor];
+            data.levCatAmulet = JALRIFEN.upgradeLevels[(int)eeJALRIFEN.CatAmulet];
+            data.levLargeBackpack = JALRIFEN.upgradeLevels[(int)eeJALRIFEN.LargeBackpack];
+            data.levRadiantAmulet = JALRIFEN.upgradeLevels[(int)eeJALRIFEN.RadiantAmulet];
 
 
             // KAnn is taken from [nn / 3, nn % 3], mirroring the load below.
@@ -499,11 +499,11 @@ namespace TheNeverEndingGame
                 GameManager.saveFromSoulBeacon = data.atTheSoulBecon;
 
 
-                JALRIFEN.upgradeLevels[0] = data.levKneePads;
-                JALRIFEN.upgradeLevels[2] = data.levBronzeArmor;
-                JALRIFEN.upgradeLevels[3] = data.levCatAmulet;
-                JALRIFEN.upgradeLevels[1] = data.levLargeBackpack;
-                JALRIFEN.upgradeLevels[4] = data.levRadiantAmulet;
+                JALRIFEN.upgradeLevels[(int)eeJALRIFEN.KneePads] = data.levKneePads;
+                JALRIFEN.upgradeLevels[(int)eeJALRIFEN.BronzeArmor] = data.levBronzeArmor;
+                JALRIFEN.upgradeLevels[(int)eeJALRIFEN.CatAmulet] = data.levCatAmulet;
+                JALRIFEN.upgradeLevels[(int)eeJALRIFEN.LargeBackpack] = data.levLargeBackpack;
+                JALRIFEN.upgradeLevels[(int)eeJALRIFEN.RadiantAmulet] = data.levRadiantAmulet;
 
 LMBeta.portalKeysAlive[0, 0] = data.KA00;
 LMBeta.portalKeysAlive[0, 1] = data.KA01;

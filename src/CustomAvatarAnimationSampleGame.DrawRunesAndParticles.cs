@@ -35,19 +35,19 @@ namespace TheNeverEndingGame
                 // example, gun level 2, rune 6 at 1 and rune 2 at 1 gives ": L4".
                 if (incLcnt == 2) // savage
                 {
-                    incLVL = ": L" + (gunManager.ownedGuns[gunManager.equippedGun].sSavageAmmoLvl + runeManager.runeEffects[6] + runeManager.runeEffects[2]).ToString(""); // rune savage then rune upgrade to spell
+                    incLVL = ": L" + (gunManager.ownedGuns[gunManager.equippedGun].sSavageAmmoLvl + runeManager.runeEffects[(int)eeRuneEffects.BoostSingleFoc] + runeManager.runeEffects[(int)eeRuneEffects.BoostAllSkills]).ToString(""); // rune savage then rune upgrade to spell
                 }
                 if (incLcnt == 0) // vamp
                 {
-                    incLVL = ": L" + (gunManager.ownedGuns[gunManager.equippedGun].sVampAmmoLvl + runeManager.runeEffects[3] + runeManager.runeEffects[2]).ToString("");
+                    incLVL = ": L" + (gunManager.ownedGuns[gunManager.equippedGun].sVampAmmoLvl + runeManager.runeEffects[(int)eeRuneEffects.BoostSingleVamp] + runeManager.runeEffects[(int)eeRuneEffects.BoostAllSkills]).ToString("");
                 }
                 if (incLcnt == 1) // static
                 {
-                    incLVL = ": L" + (gunManager.ownedGuns[gunManager.equippedGun].sStasisAmmoLvl + runeManager.runeEffects[5] + runeManager.runeEffects[2]).ToString("");
+                    incLVL = ": L" + (gunManager.ownedGuns[gunManager.equippedGun].sStasisAmmoLvl + runeManager.runeEffects[(int)eeRuneEffects.BoostSingleStas] + runeManager.runeEffects[(int)eeRuneEffects.BoostAllSkills]).ToString("");
                 }
                 if (incLcnt == 3) // wounding
                 {
-                    incLVL = ": L" + (gunManager.ownedGuns[gunManager.equippedGun].sWoundingAmmoLvl + runeManager.runeEffects[4] + runeManager.runeEffects[2]).ToString("");
+                    incLVL = ": L" + (gunManager.ownedGuns[gunManager.equippedGun].sWoundingAmmoLvl + runeManager.runeEffects[(int)eeRuneEffects.BoostSingleBurn] + runeManager.runeEffects[(int)eeRuneEffects.BoostAllSkills]).ToString("");
                 }
                 // Rows are incUD pixels apart and shifted right by incFB. The icon drawn further
                 // down sits 50 pixels to the left of the text.

@@ -194,8 +194,8 @@ namespace TheNeverEndingGame
                             // slots 4 and 2. At level 2 with no runes that is 10 HP.
                             HPCurrent[countO] -= 4 + 
                                 gun.sWoundingAmmoLvl *3 +
-                                runeManager.runeEffects[4]*3 +
-                                runeManager.runeEffects[2]*3;
+                                runeManager.runeEffects[(int)eeRuneEffects.BoostSingleBurn]*3 +
+                                runeManager.runeEffects[(int)eeRuneEffects.BoostAllSkills]*3;
                             CheckIfDead(loot,countO, runeManager);
                         }
                     }
@@ -232,8 +232,8 @@ namespace TheNeverEndingGame
                                             HPCurrent[countO] -=
                                                 8 +
                                                 gun.damage * gun.sSavageAmmoLvl / 8 +
-                                                gun.damage * runeManager.runeEffects[6]/8+
-                                                gun.damage * runeManager.runeEffects[2] / 8;
+                                                gun.damage * runeManager.runeEffects[(int)eeRuneEffects.BoostSingleFoc]/8+
+                                                gun.damage * runeManager.runeEffects[(int)eeRuneEffects.BoostAllSkills] / 8;
                                         }
                                         //Vampric Ammo
                                         if (gun.spellActiveID == 0)
@@ -243,7 +243,7 @@ namespace TheNeverEndingGame
                                             int divN = 1;
                                             if (gun.gunType == 1)
                                                 divN = 3;
-                                            GameManager.playerLife += (5 + gun.sVampAmmoLvl + runeManager.runeEffects[3]+runeManager.runeEffects[2])/divN;
+                                            GameManager.playerLife += (5 + gun.sVampAmmoLvl + runeManager.runeEffects[(int)eeRuneEffects.BoostSingleVamp]+runeManager.runeEffects[(int)eeRuneEffects.BoostAllSkills])/divN;
                                             if (GameManager.playerLife > GameManager.playerLifeMax)
                                                 GameManager.playerLife = GameManager.playerLifeMax;
                                         }
@@ -255,15 +255,15 @@ namespace TheNeverEndingGame
                                             // slowed briefly.
                                             stasisTime[countO] = 150 +
                                                 gun.sStasisAmmoLvl * 30 +
-                                                runeManager.runeEffects[5]*30 +
-                                                runeManager.runeEffects[2] * 30;
+                                                runeManager.runeEffects[(int)eeRuneEffects.BoostSingleStas]*30 +
+                                                runeManager.runeEffects[(int)eeRuneEffects.BoostAllSkills] * 30;
                                         }
                                         if (gun.spellActiveID == 1 && LMBeta.currentLevel == 9)
                                         {
                                             stasisTime[countO] = 15 +
                                                 gun.sStasisAmmoLvl * 3 +
-                                                runeManager.runeEffects[5] * 3 +
-                                                runeManager.runeEffects[2] * 3;
+                                                runeManager.runeEffects[(int)eeRuneEffects.BoostSingleStas] * 3 +
+                                                runeManager.runeEffects[(int)eeRuneEffects.BoostAllSkills] * 3;
                                         }
                                         //Wounding Ammo
                                         if (gun.spellActiveID == 3)
@@ -273,8 +273,8 @@ namespace TheNeverEndingGame
                                             // adds 92 frames, about two more ticks.
                                             bleedTime[countO] = bleedLimit * 5 + 
                                                 gun.sWoundingAmmoLvl * bleedLimit * 2 +
-                                                runeManager.runeEffects[4]*bleedLimit*2 +
-                                                runeManager.runeEffects[2] * bleedLimit * 2;
+                                                runeManager.runeEffects[(int)eeRuneEffects.BoostSingleBurn]*bleedLimit*2 +
+                                                runeManager.runeEffects[(int)eeRuneEffects.BoostAllSkills] * bleedLimit * 2;
                                         }
                                     }
                                     // The spell flag is cleared even when the spell did not fire,

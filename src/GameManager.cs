@@ -80,7 +80,7 @@ namespace TheNeverEndingGame
         public static void PlayerHitCheck(int enemyAttackPower)
         {
             showHitNow = true;
-            enemyAttackPower = 13 + 2 *  LMBeta.currentLevel - (JALRIFEN.upgradeLevels[2] * 3);
+            enemyAttackPower = 13 + 2 *  LMBeta.currentLevel - (JALRIFEN.upgradeLevels[(int)eeJALRIFEN.BronzeArmor] * 3);
             // The hit flag and the death check still run in god mode; only the life loss is
             // skipped.
             if(!godMode)
@@ -94,7 +94,7 @@ namespace TheNeverEndingGame
         /// </summary>
         public static void PlayerManaRegen(RuneManager runeManager)
         {
-            if (regenLast > regenRate - runeManager.runeEffects[1])
+            if (regenLast > regenRate - runeManager.runeEffects[(int)eeRuneEffects.ManaRegen])
             {
                 playerMana++;
                 regenLast = 0;
@@ -109,10 +109,10 @@ namespace TheNeverEndingGame
         {
             // Life regenerates only with rune effect 7 or upgradeLevels[3]. Otherwise its counter
             // does not advance either.
-            if(runeManager.runeEffects[7] > 0 || JALRIFEN.upgradeLevels[3] > 0)
+            if(runeManager.runeEffects[(int)eeRuneEffects.LifeRegen] > 0 || JALRIFEN.upgradeLevels[(int)eeJALRIFEN.CatAmulet] > 0)
             { 
             // With regenRateLife 180 and no rune bonus, this gives one life point every 181 calls.
-            if (regenLastLife > regenRateLife - runeManager.runeEffects[7])
+            if (regenLastLife > regenRateLife - runeManager.runeEffects[(int)eeRuneEffects.LifeRegen])
             {
                 playerLife++;
                 regenLastLife = 0;

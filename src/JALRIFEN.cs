@@ -72,9 +72,9 @@ namespace TheNeverEndingGame
             // Each press while charges remain spends one charge and restarts the effect timer.
             if (im.RBPressed)
             {
-                if (upgradeLevels[4] > 0)
+                if (upgradeLevels[(int)eeJALRIFEN.RadiantAmulet] > 0)
                 {
-                    upgradeLevels[4]--;
+                    upgradeLevels[(int)eeJALRIFEN.RadiantAmulet]--;
                     FUCKSHITUP = true;
                     showFuckedShitUp = 1;
                     fuckedShitUpCurrent = 0;

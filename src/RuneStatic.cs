@@ -439,96 +439,96 @@ namespace TheNeverEndingGame
             {
                 // Indices 2 to 6 are enchantment bonuses; rune 19 adds 5 only to index 2, as does
                 // rune 12 with 2, so index 2 appears to stand for "all enchantments".
-                if (eRun == 18)
+                if (eRun == (int)eeRunes.DivineRetribution)
                 {
-                    runeEffects[6] += 5;
-                    runeEffects[1] += 20;
+                    runeEffects[(int)eeRuneEffects.BoostSingleFoc] += 5;
+                    runeEffects[(int)eeRuneEffects.ManaRegen] += 20;
                 }
-                if (eRun == 15)
+                if (eRun == (int)eeRunes.EndlessSlumber)
                 {
-                    runeEffects[5] += 5;
-                    runeEffects[0] += 15;
+                    runeEffects[(int)eeRuneEffects.BoostSingleStas] += 5;
+                    runeEffects[(int)eeRuneEffects.DamageReduction] += 15;
                 }
-                if (eRun == 16)
+                if (eRun == (int)eeRunes.ExtinguishSoul)
                 {
-                    runeEffects[4] += 5;
-                    runeEffects[1] += 20;
+                    runeEffects[(int)eeRuneEffects.BoostSingleBurn] += 5;
+                    runeEffects[(int)eeRuneEffects.ManaRegen] += 20;
                 }
-                if (eRun == 17)
+                if (eRun == (int)eeRunes.LastStand)
                 {
-                    runeEffects[3] += 5;
-                    runeEffects[0] += 15;
+                    runeEffects[(int)eeRuneEffects.BoostSingleVamp] += 5;
+                    runeEffects[(int)eeRuneEffects.DamageReduction] += 15;
                 }
-                if (eRun == 19)
+                if (eRun == (int)eeRunes.SpiritofMyCat)
                 {
-                    runeEffects[2] += 5;
-                    runeEffects[7] += 15;
-                    runeEffects[0] += 15;
-                    runeEffects[1] += 20;
+                    runeEffects[(int)eeRuneEffects.BoostAllSkills] += 5;
+                    runeEffects[(int)eeRuneEffects.LifeRegen] += 15;
+                    runeEffects[(int)eeRuneEffects.DamageReduction] += 15;
+                    runeEffects[(int)eeRuneEffects.ManaRegen] += 20;
                 }
-                if (eRun == 5)
+                if (eRun == (int)eeRunes.BurningRune)
                 {
-                    runeEffects[4] += 2;
+                    runeEffects[(int)eeRuneEffects.BoostSingleBurn] += 2;
                 }
-                if (eRun == 14)
+                if (eRun == (int)eeRunes.Ethersoul)
                 {
-                    runeEffects[8]++;
+                    runeEffects[(int)eeRuneEffects.LootBoost]++;
                 }
-                if (eRun == 10)
+                if (eRun == (int)eeRunes.GreaterRuneofProtection)
                 {
-                    runeEffects[0] += 8;
+                    runeEffects[(int)eeRuneEffects.DamageReduction] += 8;
                 }
-                if (eRun == 11)
+                if (eRun == (int)eeRunes.GreaterRuneofWisdom)
                 {
-                    runeEffects[1] += 12;
+                    runeEffects[(int)eeRuneEffects.ManaRegen] += 12;
                 }
-                if (eRun == 13)
+                if (eRun == (int)eeRunes.GuardianAngel)
                 {
-                    runeEffects[7] += 15;
+                    runeEffects[(int)eeRuneEffects.LifeRegen] += 15;
                 }
-                if (eRun == 0)
+                if (eRun == (int)eeRunes.LesserRuneofProtection)
                 {
-                    runeEffects[0] += 3;
+                    runeEffects[(int)eeRuneEffects.DamageReduction] += 3;
                 }
-                if (eRun == 1)
+                if (eRun == (int)eeRunes.LesserRuneofWisdom)
                 {
-                    runeEffects[1] += 4;
+                    runeEffects[(int)eeRuneEffects.ManaRegen] += 4;
                 }
-                if (eRun == 6)
+                if (eRun == (int)eeRunes.RuneofProtection)
                 {
-                    runeEffects[0] += 6;
+                    runeEffects[(int)eeRuneEffects.DamageReduction] += 6;
                 }
-                if (eRun == 12)
+                if (eRun == (int)eeRunes.RuneoftheAncients)
                 {
-                    runeEffects[2] += 2;
-                    runeEffects[1] += 12;
-                    runeEffects[0] += 8;
+                    runeEffects[(int)eeRuneEffects.BoostAllSkills] += 2;
+                    runeEffects[(int)eeRuneEffects.ManaRegen] += 12;
+                    runeEffects[(int)eeRuneEffects.DamageReduction] += 8;
                 }
-                if (eRun == 7)
+                if (eRun == (int)eeRunes.RuneofWisdom)
                 {
-                    runeEffects[1] += 8;
+                    runeEffects[(int)eeRuneEffects.ManaRegen] += 8;
                 }
-                if (eRun == 3)
+                if (eRun == (int)eeRunes.SavageRune)
                 {
-                    runeEffects[6] += 2;
+                    runeEffects[(int)eeRuneEffects.BoostSingleFoc] += 2;
                 }
-                if (eRun == 4)
+                if (eRun == (int)eeRunes.StasisRune)
                 {
-                    runeEffects[5] += 2;
+                    runeEffects[(int)eeRuneEffects.BoostSingleStas] += 2;
                 }
-                if (eRun == 2)
+                if (eRun == (int)eeRunes.VampiricRune)
                 {
-                    runeEffects[3] += 2;
+                    runeEffects[(int)eeRuneEffects.BoostSingleVamp] += 2;
                 }
-                if (eRun == 9)
+                if (eRun == (int)eeRunes.RuneofDevouring)
                 {
-                    runeEffects[3] += 2;
-                    runeEffects[4] += 2;
+                    runeEffects[(int)eeRuneEffects.BoostSingleVamp] += 2;
+                    runeEffects[(int)eeRuneEffects.BoostSingleBurn] += 2;
                 }
-                if (eRun == 8)
+                if (eRun == (int)eeRunes.AssassinsRune)
                 {
-                    runeEffects[6] += 2;
-                    runeEffects[5] += 2;
+                    runeEffects[(int)eeRuneEffects.BoostSingleFoc] += 2;
+                    runeEffects[(int)eeRuneEffects.BoostSingleStas] += 2;
                 }
             }
         }

@@ -331,7 +331,7 @@ namespace TheNeverEndingGame
                     // level 1 it costs 120/8 = 15. Falls of 100 frames or less cost nothing.
                     if (freeFallTime > freeFallLimitHurt)
                     {
-                        GameManager.playerLife -= (freeFallTime / (5 + (3 * JALRIFEN.upgradeLevels[0])));
+                        GameManager.playerLife -= (freeFallTime / (5 + (3 * JALRIFEN.upgradeLevels[(int)eeJALRIFEN.KneePads])));
 
                         GameManager.ouchMod = .7f;
                         GameManager.playerFramesSinceLastHit = 0;
