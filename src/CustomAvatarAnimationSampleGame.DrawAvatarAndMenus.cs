@@ -238,29 +238,29 @@ namespace TheNeverEndingGame
             int i = 32, startX = -50 + 450;
             float lerpBonus = .45f;
             float lerpSelect = lerpAmt;
-            if (gunManager.ownedGuns[gunManager.equippedGun].manaCheck && gunManager.ownedGuns[gunManager.equippedGun].spellActiveID == 0)
+            if (gunManager.ownedGuns[gunManager.equippedGun].manaCheck && gunManager.ownedGuns[gunManager.equippedGun].spellActiveID == (int)eeBulletType.Vamp)
                 spriteBatch.Draw(texShots[0], new Rectangle(startX, 545, 40, 40), Color.Lerp(Color.Red, Color.Transparent, (float)Math.Abs(Math.Sin(rotate * 50) / 1.25f)));
-            if (gunManager.ownedGuns[gunManager.equippedGun].spellActiveID != 0)
+            if (gunManager.ownedGuns[gunManager.equippedGun].spellActiveID != (int)eeBulletType.Vamp)
                 lerpSelect += lerpBonus;
             spriteBatch.Draw(texShots[0], new Rectangle(startX, 545, 40, 40), Color.Lerp(Color.White, Color.Transparent, lerpSelect));
             // lerpSelect is reset before each icon so the fade bonus does not add up.
             lerpSelect = lerpAmt;
-            if (gunManager.ownedGuns[gunManager.equippedGun].manaCheck && gunManager.ownedGuns[gunManager.equippedGun].spellActiveID == 1)
+            if (gunManager.ownedGuns[gunManager.equippedGun].manaCheck && gunManager.ownedGuns[gunManager.equippedGun].spellActiveID == (int)eeBulletType.Stasis)
                 spriteBatch.Draw(texShots[1], new Rectangle(startX - i, 545 + i, 40, 40), Color.Lerp(Color.Red, Color.Transparent, (float)Math.Abs(Math.Sin(rotate * 50) / 1.25f)));
-            if (!(gunManager.ownedGuns[gunManager.equippedGun].spellActiveID == 1))
+            if (!(gunManager.ownedGuns[gunManager.equippedGun].spellActiveID == (int)eeBulletType.Stasis))
                 lerpSelect += lerpBonus;
             spriteBatch.Draw(texShots[1], new Rectangle(startX - i, 545 + i, 40, 40), Color.Lerp(Color.White, Color.Transparent, lerpSelect));
             lerpSelect = lerpAmt;
-            if (gunManager.ownedGuns[gunManager.equippedGun].manaCheck && gunManager.ownedGuns[gunManager.equippedGun].spellActiveID == 2)
+            if (gunManager.ownedGuns[gunManager.equippedGun].manaCheck && gunManager.ownedGuns[gunManager.equippedGun].spellActiveID == (int)eeBulletType.Savage)
 
                 spriteBatch.Draw(texShots[2], new Rectangle(startX + i, 545 + i, 40, 40), Color.Lerp(Color.Red, Color.Transparent, (float)Math.Abs(Math.Sin(rotate * 50) / 1.25f)));
-            if (!(gunManager.ownedGuns[gunManager.equippedGun].spellActiveID == 2))
+            if (!(gunManager.ownedGuns[gunManager.equippedGun].spellActiveID == (int)eeBulletType.Savage))
                 lerpSelect += lerpBonus;
             spriteBatch.Draw(texShots[2], new Rectangle(startX + i, 545 + i, 40, 40), Color.Lerp(Color.White, Color.Transparent, lerpSelect));
             lerpSelect = lerpAmt;
-            if (gunManager.ownedGuns[gunManager.equippedGun].manaCheck && gunManager.ownedGuns[gunManager.equippedGun].spellActiveID == 3)
+            if (gunManager.ownedGuns[gunManager.equippedGun].manaCheck && gunManager.ownedGuns[gunManager.equippedGun].spellActiveID == (int)eeBulletType.Wounding)
                 spriteBatch.Draw(texShots[3], new Rectangle(startX, 545 + i * 2, 40, 40), Color.Lerp(Color.Red, Color.Transparent, (float)Math.Abs(Math.Sin(rotate * 50) / 1.25f)));
-            if (!(gunManager.ownedGuns[gunManager.equippedGun].spellActiveID == 3))
+            if (!(gunManager.ownedGuns[gunManager.equippedGun].spellActiveID == (int)eeBulletType.Wounding))
                 lerpSelect += lerpBonus;
             spriteBatch.Draw(texShots[3], new Rectangle(startX, 545 + i * 2, 40, 40), Color.Lerp(Color.White, Color.Transparent, lerpSelect));
 

@@ -33,19 +33,19 @@ namespace TheNeverEndingGame
                 // The shown level is the gun's own level for this spell, plus its spell-specific
                 // rune effect, plus runeEffects[2], which is added to all four spells. For
                 // example, gun level 2, rune 6 at 1 and rune 2 at 1 gives ": L4".
-                if (incLcnt == 2) // savage
+                if (incLcnt == (int)eeBulletType.Savage) // savage
                 {
                     incLVL = ": L" + (gunManager.ownedGuns[gunManager.equippedGun].sSavageAmmoLvl + runeManager.runeEffects[(int)eeRuneEffects.BoostSingleFoc] + runeManager.runeEffects[(int)eeRuneEffects.BoostAllSkills]).ToString(""); // rune savage then rune upgrade to spell
                 }
-                if (incLcnt == 0) // vamp
+                if (incLcnt == (int)eeBulletType.Vamp) // vamp
                 {
                     incLVL = ": L" + (gunManager.ownedGuns[gunManager.equippedGun].sVampAmmoLvl + runeManager.runeEffects[(int)eeRuneEffects.BoostSingleVamp] + runeManager.runeEffects[(int)eeRuneEffects.BoostAllSkills]).ToString("");
                 }
-                if (incLcnt == 1) // static
+                if (incLcnt == (int)eeBulletType.Stasis) // static
                 {
                     incLVL = ": L" + (gunManager.ownedGuns[gunManager.equippedGun].sStasisAmmoLvl + runeManager.runeEffects[(int)eeRuneEffects.BoostSingleStas] + runeManager.runeEffects[(int)eeRuneEffects.BoostAllSkills]).ToString("");
                 }
-                if (incLcnt == 3) // wounding
+                if (incLcnt == (int)eeBulletType.Wounding) // wounding
                 {
                     incLVL = ": L" + (gunManager.ownedGuns[gunManager.equippedGun].sWoundingAmmoLvl + runeManager.runeEffects[(int)eeRuneEffects.BoostSingleBurn] + runeManager.runeEffects[(int)eeRuneEffects.BoostAllSkills]).ToString("");
                 }
@@ -363,7 +363,7 @@ namespace TheNeverEndingGame
                     // mana. The IDs match the menu rows: 0 vamp, 1 static, 2 savage, 3 wounding.
                     if (gunManager.ownedGuns[gunManager.equippedGun].hadEnoughMana && gunManager.ownedGuns[gunManager.equippedGun].spellActive)
                     {
-                        if (gunManager.ownedGuns[gunManager.equippedGun].spellActiveID == 0) //vamp
+                        if (gunManager.ownedGuns[gunManager.equippedGun].spellActiveID == (int)eeBulletType.Vamp) //vamp
                         {
                             ps_Soul.AddParticle(incBull.Translation, Vector3.Zero);
                             // These points spin around the bullet at an angle of forwardFactor /
@@ -373,7 +373,7 @@ namespace TheNeverEndingGame
                             ps_Soul.AddParticle(incBull.Translation + (float)Math.Sin(gunManager.ownedGuns[gunManager.equippedGun].forwardFactor[incHACK] / 20.0f) * incBull.Right + (float)Math.Cos(gunManager.ownedGuns[gunManager.equippedGun].forwardFactor[incHACK] / 20.0f) * incBull.Down, Vector3.Zero);
                             ps_Soul.AddParticle(incBull.Translation + (float)Math.Sin(gunManager.ownedGuns[gunManager.equippedGun].forwardFactor[incHACK] / 20.0f) * incBull.Down + (float)Math.Cos(gunManager.ownedGuns[gunManager.equippedGun].forwardFactor[incHACK] / 20.0f) * incBull.Left, Vector3.Zero);
                         }
-                        if(gunManager.ownedGuns[gunManager.equippedGun].spellActiveID == 1) // static
+                        if(gunManager.ownedGuns[gunManager.equippedGun].spellActiveID == (int)eeBulletType.Stasis) // static
                         {
                             // The static spell bursts outward along the four world axes, not along
                             // the bullet's own axes.
@@ -382,13 +382,13 @@ namespace TheNeverEndingGame
                             ps_RedBig.AddParticle(incBull.Translation, Matrix.Identity.Left * 5f);
                             ps_RedBig.AddParticle(incBull.Translation, Matrix.Identity.Right * 5f);
                         }
-                        if (gunManager.ownedGuns[gunManager.equippedGun].spellActiveID == 3) // wounding
+                        if (gunManager.ownedGuns[gunManager.equippedGun].spellActiveID == (int)eeBulletType.Wounding) // wounding
                         {
                             ps_RedBig.AddParticle(incBull.Translation, Matrix.Identity.Up * 10f);
                             ps_RedBig.AddParticle(incBull.Translation, Matrix.Identity.Up * 10f);
                             ps_RedBig.AddParticle(incBull.Translation, Matrix.Identity.Up * 5f);
                         }
-                        if (gunManager.ownedGuns[gunManager.equippedGun].spellActiveID == 2) // savage
+                        if (gunManager.ownedGuns[gunManager.equippedGun].spellActiveID == (int)eeBulletType.Savage) // savage
                         {
                             ps_RedBig.AddParticle(incBull.Translation, Vector3.Zero);
                             ps_RedBig.AddParticle(incBull.Translation + (float)Math.Sin(gunManager.ownedGuns[gunManager.equippedGun].forwardFactor[incHACK] / 20.0f) * incBull.Left + (float)Math.Cos(gunManager.ownedGuns[gunManager.equippedGun].forwardFactor[incHACK] / 20.0f) * incBull.Up, Vector3.Zero);

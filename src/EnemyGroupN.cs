@@ -227,7 +227,7 @@ namespace TheNeverEndingGame
                                     if (gun.hadEnoughMana && gun.spellActiveCBullet[countMany])
                                     {
                                         //Savage Ammo
-                                        if (gun.spellActiveID == 2)
+                                        if (gun.spellActiveID == (int)eeBulletType.Savage)
                                         {
                                             HPCurrent[countO] -=
                                                 8 +
@@ -236,7 +236,7 @@ namespace TheNeverEndingGame
                                                 gun.damage * runeManager.runeEffects[(int)eeRuneEffects.BoostAllSkills] / 8;
                                         }
                                         //Vampric Ammo
-                                        if (gun.spellActiveID == 0)
+                                        if (gun.spellActiveID == (int)eeBulletType.Vamp)
                                         {
                                             // The vampiric heal uses integer division. For gunType
                                             // 1 a heal of 5+2 = 7 becomes 2.
@@ -248,7 +248,7 @@ namespace TheNeverEndingGame
                                                 GameManager.playerLife = GameManager.playerLifeMax;
                                         }
                                         //Stasis Ammo
-                                        if (gun.spellActiveID == 1 && LMBeta.currentLevel != 9)
+                                        if (gun.spellActiveID == (int)eeBulletType.Stasis && LMBeta.currentLevel != 9)
                                         {
                                             // 150 frames plus 30 per level or rune. Level 9 gets
                                             // one tenth of this, so the final enemy can only be
@@ -258,7 +258,7 @@ namespace TheNeverEndingGame
                                                 runeManager.runeEffects[(int)eeRuneEffects.BoostSingleStas]*30 +
                                                 runeManager.runeEffects[(int)eeRuneEffects.BoostAllSkills] * 30;
                                         }
-                                        if (gun.spellActiveID == 1 && LMBeta.currentLevel == 9)
+                                        if (gun.spellActiveID == (int)eeBulletType.Stasis && LMBeta.currentLevel == 9)
                                         {
                                             stasisTime[countO] = 15 +
                                                 gun.sStasisAmmoLvl * 3 +
@@ -266,7 +266,7 @@ namespace TheNeverEndingGame
                                                 runeManager.runeEffects[(int)eeRuneEffects.BoostAllSkills] * 3;
                                         }
                                         //Wounding Ammo
-                                        if (gun.spellActiveID == 3)
+                                        if (gun.spellActiveID == (int)eeBulletType.Wounding)
                                         {
                                             // The bleed length is counted in frames. The base of
                                             // 46*5 = 230 gives four ticks, and each level or rune

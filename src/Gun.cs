@@ -85,45 +85,45 @@ namespace TheNeverEndingGame
             if (iM.LBPressed == true)
             {
                 bool done = false;
-                if (gun.spellActiveID == 0 && done == false)
+                if (gun.spellActiveID == (int)eeBulletType.Vamp && done == false)
                 {
-                    gun.spellActiveID = 2;
+                    gun.spellActiveID = (int)eeBulletType.Savage;
                     done = true;
                 }
-                if (gun.spellActiveID == 2 && done == false)
+                if (gun.spellActiveID == (int)eeBulletType.Savage && done == false)
                 {
-                    gun.spellActiveID = 3;
+                    gun.spellActiveID = (int)eeBulletType.Wounding;
                     done = true;
                 }
-                if (gun.spellActiveID == 3 && done == false)
+                if (gun.spellActiveID == (int)eeBulletType.Wounding && done == false)
                 {
-                    gun.spellActiveID = 1;
+                    gun.spellActiveID = (int)eeBulletType.Stasis;
                     done = true;
                 }
-                if (gun.spellActiveID == 1 && done == false)
+                if (gun.spellActiveID == (int)eeBulletType.Stasis && done == false)
                 {
-                    gun.spellActiveID = 0;
+                    gun.spellActiveID = (int)eeBulletType.Vamp;
                     done = true;
                 }
             }
 
             if (iM.upPressedB == true)
             {
-                gun.spellActiveID = 0;
+                gun.spellActiveID = (int)eeBulletType.Vamp;
             }
 
             if (iM.leftPressedB == true)
             {
-                gun.spellActiveID = 1;
+                gun.spellActiveID = (int)eeBulletType.Stasis;
             }
 
             if (iM.downPressedB == true)
             {
-                gun.spellActiveID = 3;
+                gun.spellActiveID = (int)eeBulletType.Wounding;
             }
             if (iM.rightPressedB == true)
             {
-                gun.spellActiveID = 2;
+                gun.spellActiveID = (int)eeBulletType.Savage;
             }
         }
     }
@@ -139,7 +139,7 @@ namespace TheNeverEndingGame
         public int bulletDelay = 100;
         //Spell's of Guns
         public bool spellActive = true; // for toggle enchanted bullets
-        public int spellActiveID = 2;
+        public int spellActiveID = (int)eeBulletType.Savage;
         //Player
         public int playerExp = 0;
         //Stat Levels
@@ -225,10 +225,10 @@ namespace TheNeverEndingGame
 
             currentClip = ammoCapacity;
             //Mana usage for each spell
-            GunStatic.MANA_COST[2] = 10;
-            GunStatic.MANA_COST[0] = 20;
-            GunStatic.MANA_COST[1] = 24;
-            GunStatic.MANA_COST[3] = 32;
+            GunStatic.MANA_COST[(int)eeBulletType.Savage] = 10;
+            GunStatic.MANA_COST[(int)eeBulletType.Vamp] = 20;
+            GunStatic.MANA_COST[(int)eeBulletType.Stasis] = 24;
+            GunStatic.MANA_COST[(int)eeBulletType.Wounding] = 32;
             GunStatic.UPGRADE_COST_BR[0] = costDam;
             GunStatic.UPGRADE_COST_BR[2] = costCap;
             GunStatic.UPGRADE_COST_BR[1] = costFireRate;
@@ -279,25 +279,25 @@ namespace TheNeverEndingGame
 
             if (inputManager.LTDown == true && bulletDelay > fireRate && reloadNow == false)
             {
-                if (spellActive == true && spellActiveID == 2 && GameManager.playerMana >= GunStatic.MANA_COST[2])
+                if (spellActive == true && spellActiveID == (int)eeBulletType.Savage && GameManager.playerMana >= GunStatic.MANA_COST[(int)eeBulletType.Savage])
                 {
                     hadEnoughManaB4Shot = true;
                     spellOkNow = true;
                 }
 
-                if (spellActive == true && spellActiveID == 0 && GameManager.playerMana >= GunStatic.MANA_COST[0])
+                if (spellActive == true && spellActiveID == (int)eeBulletType.Vamp && GameManager.playerMana >= GunStatic.MANA_COST[(int)eeBulletType.Vamp])
                 {
                     hadEnoughManaB4Shot = true;
                     spellOkNow = true;
                 }
 
-                if (spellActive == true && spellActiveID == 1 && GameManager.playerMana >= GunStatic.MANA_COST[1])
+                if (spellActive == true && spellActiveID == (int)eeBulletType.Stasis && GameManager.playerMana >= GunStatic.MANA_COST[(int)eeBulletType.Stasis])
                 {
                     hadEnoughManaB4Shot = true;
                     spellOkNow = true;
                 }
 
-                if (spellActive == true && spellActiveID == 3 && GameManager.playerMana >= GunStatic.MANA_COST[3])
+                if (spellActive == true && spellActiveID == (int)eeBulletType.Wounding && GameManager.playerMana >= GunStatic.MANA_COST[(int)eeBulletType.Wounding])
                 {
                     hadEnoughManaB4Shot = true;
                     spellOkNow = true;
@@ -364,24 +364,24 @@ namespace TheNeverEndingGame
                         if (i == 0)
                         {
                             hadEnoughMana = false;
-                            if (spellActive == true && spellActiveID == 2 && GameManager.playerMana >= GunStatic.MANA_COST[2])
+                            if (spellActive == true && spellActiveID == (int)eeBulletType.Savage && GameManager.playerMana >= GunStatic.MANA_COST[(int)eeBulletType.Savage])
                             {
-                                GameManager.playerMana -= GunStatic.MANA_COST[2];
+                                GameManager.playerMana -= GunStatic.MANA_COST[(int)eeBulletType.Savage];
                                 hadEnoughMana = true;
                             }
-                            if (spellActive == true && spellActiveID == 0 && GameManager.playerMana >= GunStatic.MANA_COST[0])
+                            if (spellActive == true && spellActiveID == (int)eeBulletType.Vamp && GameManager.playerMana >= GunStatic.MANA_COST[(int)eeBulletType.Vamp])
                             {
-                                GameManager.playerMana -= GunStatic.MANA_COST[0];
+                                GameManager.playerMana -= GunStatic.MANA_COST[(int)eeBulletType.Vamp];
                                 hadEnoughMana = true;
                             }
-                            if (spellActive == true && spellActiveID == 1 && GameManager.playerMana >= GunStatic.MANA_COST[1])
+                            if (spellActive == true && spellActiveID == (int)eeBulletType.Stasis && GameManager.playerMana >= GunStatic.MANA_COST[(int)eeBulletType.Stasis])
                             {
-                                GameManager.playerMana -= GunStatic.MANA_COST[1];
+                                GameManager.playerMana -= GunStatic.MANA_COST[(int)eeBulletType.Stasis];
                                 hadEnoughMana = true;
                             }
-                            if (spellActive == true && spellActiveID == 3 && GameManager.playerMana >= GunStatic.MANA_COST[3])
+                            if (spellActive == true && spellActiveID == (int)eeBulletType.Wounding && GameManager.playerMana >= GunStatic.MANA_COST[(int)eeBulletType.Wounding])
                             {
-                                GameManager.playerMana -= GunStatic.MANA_COST[3];
+                                GameManager.playerMana -= GunStatic.MANA_COST[(int)eeBulletType.Wounding];
                                 hadEnoughMana = true;
                             }
                             if (GameManager.playerMana < GunStatic.MANA_COST[spellActiveID] )
@@ -452,15 +452,15 @@ namespace TheNeverEndingGame
             GunStatic.BANE_STATS_MAX[0] = this.maxPow;
             GunStatic.BANE_STATS_MAX[2] = this.maxCapacity;
 
-            GunStatic.SPELL_STATS_LVL[0] = this.sVampAmmoLvl;
-            GunStatic.SPELL_STATS_LVL[2] = this.sSavageAmmoLvl;
-            GunStatic.SPELL_STATS_LVL[1] = this.sStasisAmmoLvl;
-            GunStatic.SPELL_STATS_LVL[3] = this.sWoundingAmmoLvl;
+            GunStatic.SPELL_STATS_LVL[(int)eeBulletType.Vamp] = this.sVampAmmoLvl;
+            GunStatic.SPELL_STATS_LVL[(int)eeBulletType.Savage] = this.sSavageAmmoLvl;
+            GunStatic.SPELL_STATS_LVL[(int)eeBulletType.Stasis] = this.sStasisAmmoLvl;
+            GunStatic.SPELL_STATS_LVL[(int)eeBulletType.Wounding] = this.sWoundingAmmoLvl;
 
-            GunStatic.SPELL_STATS_MAX[0] = this.maxVamp;
-            GunStatic.SPELL_STATS_MAX[2] = this.maxSavage;
-            GunStatic.SPELL_STATS_MAX[1] = this.maxStasis;
-            GunStatic.SPELL_STATS_MAX[3] = this.maxWounding;
+            GunStatic.SPELL_STATS_MAX[(int)eeBulletType.Vamp] = this.maxVamp;
+            GunStatic.SPELL_STATS_MAX[(int)eeBulletType.Savage] = this.maxSavage;
+            GunStatic.SPELL_STATS_MAX[(int)eeBulletType.Stasis] = this.maxStasis;
+            GunStatic.SPELL_STATS_MAX[(int)eeBulletType.Wounding] = this.maxWounding;
         }
 
         public void UpdateGunStatsHellfire()
@@ -479,15 +479,15 @@ namespace TheNeverEndingGame
             GunStatic.HELL_STATS_MAX[0] = this.maxPow;
             GunStatic.HELL_STATS_MAX[2] = this.maxCapacity;
 
-            GunStatic.SPELL_STATS_LVL[0] = this.sVampAmmoLvl;
-            GunStatic.SPELL_STATS_LVL[2] = this.sSavageAmmoLvl;
-            GunStatic.SPELL_STATS_LVL[1] = this.sStasisAmmoLvl;
-            GunStatic.SPELL_STATS_LVL[3] = this.sWoundingAmmoLvl;
+            GunStatic.SPELL_STATS_LVL[(int)eeBulletType.Vamp] = this.sVampAmmoLvl;
+            GunStatic.SPELL_STATS_LVL[(int)eeBulletType.Savage] = this.sSavageAmmoLvl;
+            GunStatic.SPELL_STATS_LVL[(int)eeBulletType.Stasis] = this.sStasisAmmoLvl;
+            GunStatic.SPELL_STATS_LVL[(int)eeBulletType.Wounding] = this.sWoundingAmmoLvl;
 
-            GunStatic.SPELL_STATS_MAX[0] = this.maxVamp;
-            GunStatic.SPELL_STATS_MAX[2] = this.maxSavage;
-            GunStatic.SPELL_STATS_MAX[1] = this.maxStasis;
-            GunStatic.SPELL_STATS_MAX[3] = this.maxWounding;
+            GunStatic.SPELL_STATS_MAX[(int)eeBulletType.Vamp] = this.maxVamp;
+            GunStatic.SPELL_STATS_MAX[(int)eeBulletType.Savage] = this.maxSavage;
+            GunStatic.SPELL_STATS_MAX[(int)eeBulletType.Stasis] = this.maxStasis;
+            GunStatic.SPELL_STATS_MAX[(int)eeBulletType.Wounding] = this.maxWounding;
         }
 
         public void ManaCheck()
@@ -498,22 +498,22 @@ namespace TheNeverEndingGame
                 manaCheck = true;
             }
 
-            if (spellActiveID == 2 && GameManager.playerMana >= GunStatic.MANA_COST[2])
+            if (spellActiveID == (int)eeBulletType.Savage && GameManager.playerMana >= GunStatic.MANA_COST[(int)eeBulletType.Savage])
             {
                 manaCheck = true;
             }
 
-            if (spellActiveID == 0 && GameManager.playerMana >= GunStatic.MANA_COST[0])
+            if (spellActiveID == (int)eeBulletType.Vamp && GameManager.playerMana >= GunStatic.MANA_COST[(int)eeBulletType.Vamp])
             {
                manaCheck = true;
             }
 
-            if (spellActiveID == 1 && GameManager.playerMana >= GunStatic.MANA_COST[1])
+            if (spellActiveID == (int)eeBulletType.Stasis && GameManager.playerMana >= GunStatic.MANA_COST[(int)eeBulletType.Stasis])
             {
                manaCheck = true;
             }
 
-            if (spellActiveID == 3 && GameManager.playerMana >= GunStatic.MANA_COST[3])
+            if (spellActiveID == (int)eeBulletType.Wounding && GameManager.playerMana >= GunStatic.MANA_COST[(int)eeBulletType.Wounding])
             {
                 manaCheck = true;
             }
@@ -538,24 +538,24 @@ namespace TheNeverEndingGame
             if (iM.upPressedB == true)
             {
                 iM.upPressedB = false;
-                spellActiveID = 0;
+                spellActiveID = (int)eeBulletType.Vamp;
             }
 
             if (iM.leftPressedB == true)
             {
                 iM.leftPressedB = false;
-                spellActiveID = 1;
+                spellActiveID = (int)eeBulletType.Stasis;
             }
 
             if (iM.downPressedB == true)
             {
                 iM.downPressedB = false;
-                spellActiveID = 3;
+                spellActiveID = (int)eeBulletType.Wounding;
             }
             if (iM.rightPressedB == true)
             {
                 iM.rightPressedB = false;
-                spellActiveID = 2;
+                spellActiveID = (int)eeBulletType.Savage;
             }
         }
 
@@ -618,7 +618,7 @@ namespace TheNeverEndingGame
 
         public void UpgradeBulletEnchant(int spellToUpgrade)
         {
-            if (spellToUpgrade == 0 && sVampAmmoLvl < maxVamp)
+            if (spellToUpgrade == (int)eeBulletType.Vamp && sVampAmmoLvl < maxVamp)
             {
                 int calcCost = CalculateCost(sVampAmmoLvl-1, costSpells); 
                 if (calcCost <= GameManager.playerSouls)
@@ -629,7 +629,7 @@ namespace TheNeverEndingGame
                 }
 
             }
-            if (spellToUpgrade == 2 && sSavageAmmoLvl < maxSavage)
+            if (spellToUpgrade == (int)eeBulletType.Savage && sSavageAmmoLvl < maxSavage)
             {
                 int calcCost = CalculateCost(sSavageAmmoLvl-1, costSpells);
                 if (calcCost <= GameManager.playerSouls)
@@ -639,7 +639,7 @@ namespace TheNeverEndingGame
                     SoundManager.AddSound(13);
                 }
             }
-            if (spellToUpgrade == 1 && sStasisAmmoLvl < maxStasis)
+            if (spellToUpgrade == (int)eeBulletType.Stasis && sStasisAmmoLvl < maxStasis)
             {
                 int calcCost = CalculateCost(sStasisAmmoLvl-1, costSpells);
                 if (calcCost <= GameManager.playerSouls)
@@ -649,7 +649,7 @@ namespace TheNeverEndingGame
                     SoundManager.AddSound(13);
                 }
             }
-            if (spellToUpgrade == 3 && sWoundingAmmoLvl < maxWounding)
+            if (spellToUpgrade == (int)eeBulletType.Wounding && sWoundingAmmoLvl < maxWounding)
             {
                 int calcCost = CalculateCost(sWoundingAmmoLvl-1, costSpells);
                 if (calcCost <= GameManager.playerSouls)
