@@ -55,7 +55,7 @@ namespace TheNeverEndingGame
             Vector3 dirPosition = Vector3.Zero;
 
 
-            if (ship.aniState != 3)
+            if (ship.aniState != (int)eeAniState.Swing)
             {
 
                 // Between -.05 and .05 the facing keeps its previous value. It is not updated at

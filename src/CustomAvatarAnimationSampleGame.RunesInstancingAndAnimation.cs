@@ -412,7 +412,7 @@ namespace TheNeverEndingGame
                 // The loop argument is overridden: the target loops only while the current
                 // animation is index 4, the one used for walking.
                 loop = false;
-                if (aniCurrent == 4)
+                if (aniCurrent == (int)eeAnimationType.Walk)
                     loop = true;
 
                 targetAnimation.Update(elapsedAnimationTime, loop);
@@ -469,11 +469,11 @@ namespace TheNeverEndingGame
             // Walking needs more than .05 of horizontal stick deflection, while idling needs both
             // axes within .005. Between those two values neither branch runs and the current
             // animation carries on.
-            if (Math.Abs(currentGamePadState.ThumbSticks.Left.X) >= .05f && ship.aniState == 0)
+            if (Math.Abs(currentGamePadState.ThumbSticks.Left.X) >= .05f && ship.aniState == (int)eeAniState.Default)
             {
                 if (!walkAniPlayed)
                 {
-                    ChangeAnimation(4);
+                    ChangeAnimation((int)eeAnimationType.Walk);
                     walkAniPlayed = true;
                 }
 
@@ -484,7 +484,7 @@ namespace TheNeverEndingGame
                 {
                     walkAniPlayed = false;
                     idleAniNow = false;
-                    ChangeAnimation(4);
+                    ChangeAnimation((int)eeAnimationType.Walk);
                     runOnceU++;
                 }
                 idleAniNow = false;
@@ -496,12 +496,12 @@ namespace TheNeverEndingGame
 
             // Falling (state 2) also enters the idle branch, but the fall check further down calls
             // ChangeAnimation last, so in that frame the fall animation wins.
-            if ((Math.Abs(currentGamePadState.ThumbSticks.Left.X) <= .005f && Math.Abs(currentGamePadState.ThumbSticks.Left.Y) <= .005f && ship.aniState != 3) || ship.aniState == 2)
+            if ((Math.Abs(currentGamePadState.ThumbSticks.Left.X) <= .005f && Math.Abs(currentGamePadState.ThumbSticks.Left.Y) <= .005f && ship.aniState != (int)eeAniState.Swing) || ship.aniState == (int)eeAniState.FreeFall)
             {
                 if (!idleAniNow)
                 {
                     idleAniNow = true;
-                    ChangeAnimation(1);
+                    ChangeAnimation((int)eeAnimationType.Idle2);
                 }
 
                 // This is the idle counterpart of the walk re-trigger above. runOnceD keeps it to
@@ -511,7 +511,7 @@ namespace TheNeverEndingGame
                     walkAniPlayed = false;
                     idleAniNow = false;
                     runOnceD++;
-                    ChangeAnimation(1);
+                    ChangeAnimation((int)eeAnimationType.Idle2);
                 }
 
                 walkAniPlayed = false;
@@ -522,7 +522,7 @@ namespace TheNeverEndingGame
 
             // Pressing A clears every walk and idle counter, so the next stick input starts its
             // animation again from scratch.
-            if (inputManager.APressed && ship.aniState != 2)
+            if (inputManager.APressed && ship.aniState != (int)eeAniState.FreeFall)
             {
                 walkAniPlayed = false;
                 framesAMoving = 0;
@@ -532,12 +532,12 @@ namespace TheNeverEndingGame
                 runOnceD = 0;
             }
 
-            if (ship.aniState != 2)
+            if (ship.aniState != (int)eeAniState.FreeFall)
             {
                 ship.fallAniRunOnce = false;
             }
 
-            if (ship.aniState == 2)
+            if (ship.aniState == (int)eeAniState.FreeFall)
             {
                 ChangeAnimation(7);
                 ship.fallAniRunOnce = true;
@@ -545,13 +545,13 @@ namespace TheNeverEndingGame
 
             // In state 3 (swinging) the swing lasts swingLimit + 1 frames. When it ends, the
             // avatar returns to state 0 and the block is removed.
-            if (ship.aniState == 3)
+            if (ship.aniState == (int)eeAniState.Swing)
             {
                 ship.swingTime++;
                 if(ship.swingTime > ship.swingLimit)
                 {
                         ship.swingTime= 0;
-                        ship.aniState = 0;
+                        ship.aniState = (int)eeAniState.Default;
                         RemoveBlock();
                 }
             }
@@ -559,23 +559,23 @@ namespace TheNeverEndingGame
             // This check comes before the state 0 check, so in a frame where X is pressed in state
             // 1 the block is removed, the state becomes 0, and the check below can then also start
             // a swing.
-            if (inputManager.XPressed && ship.aniState == 1)
+            if (inputManager.XPressed && ship.aniState == (int)eeAniState.Jump)
             {
-                ship.aniState = 0;
+                ship.aniState = (int)eeAniState.Default;
                 RemoveBlock();
             }
-            if (inputManager.XPressed && ship.aniState == 0)
+            if (inputManager.XPressed && ship.aniState == (int)eeAniState.Default)
             {
                 // Starting a swing resets the walk and idle tracking, so the correct animation is
                 // chosen again once state 3 ends.
-                ChangeAnimation(6);
+                ChangeAnimation((int)eeAnimationType.Swing);
                 walkAniPlayed = false;
                 framesAMoving = 0;
                 runOnceU = 0;
                 idleAniNow = false;
                 framesAIdle = 0;
                 runOnceD = 0;
-                ship.aniState = 3;
+                ship.aniState = (int)eeAniState.Swing;
             }
 
             // update the avatar's movement

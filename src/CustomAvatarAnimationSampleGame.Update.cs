@@ -461,7 +461,7 @@ namespace TheNeverEndingGame
                             // Animation 6 gets half a frame of extra time, so it plays at about
                             // 1.5 times speed. A 16 ms frame advances it by 16 + 8 = 24 ms. The
                             // millisecond count is an integer, so odd values round down.
-                            if (aniCurrent == 6 || aniTarget == 6) fasterL = new TimeSpan(0, 0, 0, 0, gameTime.ElapsedGameTime.Milliseconds / 2);
+                            if (aniCurrent == (int)eeAnimationType.Swing || aniTarget == (int)eeAnimationType.Swing) fasterL = new TimeSpan(0, 0, 0, 0, gameTime.ElapsedGameTime.Milliseconds / 2);
 
                             BlendAnimations(gameTime.ElapsedGameTime+fasterL, isLooping, animations[aniCurrent], aniTargetAnimation);
                         }

@@ -37,7 +37,7 @@ namespace TheNeverEndingGame
         public Matrix world;
         public Matrix World { get { return world; } }
 
-        public int aniState = 0;
+        public int aniState = (int)eeAniState.Default;
         public bool jumpActive = false;
 
         public int freeFallTime = 0;
@@ -141,7 +141,7 @@ namespace TheNeverEndingGame
 
             // Walking sideways while standing (aniState 0 and a floor flag set) queues sound 9 on
             // every frame the stick is past the 0.1 deadzone.
-            if (Math.Abs(gamePadState.ThumbSticks.Left.X) > .1f && aniState == 0)
+            if (Math.Abs(gamePadState.ThumbSticks.Left.X) > .1f && aniState == (int)eeAniState.Default)
             {
                 if (levelGrid.colZP || levelGrid.colXMZP || levelGrid.colXPZP)
                 {
@@ -278,7 +278,7 @@ namespace TheNeverEndingGame
             translate += moveMatix.Right * gamePadState.ThumbSticks.Left.X * .2f;
 
             // aniState 3 blocks sideways movement.
-            if (aniState == 3)
+            if (aniState == (int)eeAniState.Swing)
                 translate.X = 0f;
 
             translate += moveMatix.Forward * vertFactor;
@@ -341,8 +341,8 @@ namespace TheNeverEndingGame
 
                     freeFallTime = 0;
 
-                    if (aniState != 3)
-                        aniState = 0;
+                    if (aniState != (int)eeAniState.Swing)
+                        aniState = (int)eeAniState.Default;
                 }
 
                 if (!levelGrid.colZP && !levelGrid.colXMZP && !levelGrid.colXPZP)
@@ -366,13 +366,13 @@ namespace TheNeverEndingGame
                 // becomes 2.
                 if (!levelGrid.colZP && !levelGrid.colXMZP && !levelGrid.colXPZP)
                 {
-                    aniState = 1;
+                    aniState = (int)eeAniState.Jump;
                 }
 
                 if (!levelGrid.colZP && !levelGrid.colXMZP && !levelGrid.colXPZP)
                 {
                     if (freeFallTime > freeFallLimit)
-                        aniState = 2;
+                        aniState = (int)eeAniState.FreeFall;
                 }
 
 
