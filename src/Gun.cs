@@ -229,9 +229,9 @@ namespace TheNeverEndingGame
             GunStatic.MANA_COST[(int)eeBulletType.Vamp] = 20;
             GunStatic.MANA_COST[(int)eeBulletType.Stasis] = 24;
             GunStatic.MANA_COST[(int)eeBulletType.Wounding] = 32;
-            GunStatic.UPGRADE_COST_BR[0] = costDam;
-            GunStatic.UPGRADE_COST_BR[2] = costCap;
-            GunStatic.UPGRADE_COST_BR[1] = costFireRate;
+            GunStatic.UPGRADE_COST_BR[(int)eeBaneStats.Damage] = costDam;
+            GunStatic.UPGRADE_COST_BR[(int)eeBaneStats.Capacity] = costCap;
+            GunStatic.UPGRADE_COST_BR[(int)eeBaneStats.FireRate] = costFireRate;
             ResetGunStats();
         }
 
@@ -444,13 +444,13 @@ namespace TheNeverEndingGame
             showFireRate = fireRate -= (sGunFireRateLvl * 1);
             reloadSpeed -= (sGunReloadLvl * 10);
 
-            GunStatic.BANE_STATS_LVL[1] = this.sGunFireRateLvl; 
-            GunStatic.BANE_STATS_LVL[0] = this.sGunPowLvl ;
-            GunStatic.BANE_STATS_LVL[2] = this.sGunCapacityLvl;
+            GunStatic.BANE_STATS_LVL[(int)eeBaneStats.FireRate] = this.sGunFireRateLvl; 
+            GunStatic.BANE_STATS_LVL[(int)eeBaneStats.Damage] = this.sGunPowLvl ;
+            GunStatic.BANE_STATS_LVL[(int)eeBaneStats.Capacity] = this.sGunCapacityLvl;
 
-            GunStatic.BANE_STATS_MAX[1] = this.maxFireRate;
-            GunStatic.BANE_STATS_MAX[0] = this.maxPow;
-            GunStatic.BANE_STATS_MAX[2] = this.maxCapacity;
+            GunStatic.BANE_STATS_MAX[(int)eeBaneStats.FireRate] = this.maxFireRate;
+            GunStatic.BANE_STATS_MAX[(int)eeBaneStats.Damage] = this.maxPow;
+            GunStatic.BANE_STATS_MAX[(int)eeBaneStats.Capacity] = this.maxCapacity;
 
             GunStatic.SPELL_STATS_LVL[(int)eeBulletType.Vamp] = this.sVampAmmoLvl;
             GunStatic.SPELL_STATS_LVL[(int)eeBulletType.Savage] = this.sSavageAmmoLvl;
@@ -471,13 +471,13 @@ namespace TheNeverEndingGame
             showFireRate = fireRate -= (sGunFireRateLvl * 3);
             reloadSpeed -= (sGunReloadLvl * 10);
 
-            GunStatic.HELL_STATS_LVL[1] = this.sGunFireRateLvl;
-            GunStatic.HELL_STATS_LVL[0] = this.sGunPowLvl;
-            GunStatic.HELL_STATS_LVL[2] = this.sGunCapacityLvl;
+            GunStatic.HELL_STATS_LVL[(int)eeBaneStats.FireRate] = this.sGunFireRateLvl;
+            GunStatic.HELL_STATS_LVL[(int)eeBaneStats.Damage] = this.sGunPowLvl;
+            GunStatic.HELL_STATS_LVL[(int)eeBaneStats.Capacity] = this.sGunCapacityLvl;
 
-            GunStatic.HELL_STATS_MAX[1] = this.maxFireRate;
-            GunStatic.HELL_STATS_MAX[0] = this.maxPow;
-            GunStatic.HELL_STATS_MAX[2] = this.maxCapacity;
+            GunStatic.HELL_STATS_MAX[(int)eeBaneStats.FireRate] = this.maxFireRate;
+            GunStatic.HELL_STATS_MAX[(int)eeBaneStats.Damage] = this.maxPow;
+            GunStatic.HELL_STATS_MAX[(int)eeBaneStats.Capacity] = this.maxCapacity;
 
             GunStatic.SPELL_STATS_LVL[(int)eeBulletType.Vamp] = this.sVampAmmoLvl;
             GunStatic.SPELL_STATS_LVL[(int)eeBulletType.Savage] = this.sSavageAmmoLvl;
@@ -581,7 +581,7 @@ namespace TheNeverEndingGame
 
         public void UpgradeGun(int statToUpgrade)
         {
-            if (statToUpgrade == 0 && sGunPowLvl < maxPow)
+            if (statToUpgrade == (int)eeBaneStats.Damage && sGunPowLvl < maxPow)
             {
                 int calcCost = CalculateCost(sGunPowLvl,costDam);
                 if (calcCost <= GameManager.playerSouls)
@@ -592,7 +592,7 @@ namespace TheNeverEndingGame
                 }
        
             }
-            if (statToUpgrade == 2 && sGunCapacityLvl < maxCapacity)
+            if (statToUpgrade == (int)eeBaneStats.Capacity && sGunCapacityLvl < maxCapacity)
             {
                 int calcCost = CalculateCost(sGunCapacityLvl, costCap);
                 if (calcCost <= GameManager.playerSouls)
@@ -602,7 +602,7 @@ namespace TheNeverEndingGame
                     SoundManager.AddSound(13);
                 }
             }
-            if (statToUpgrade == 1 && sGunFireRateLvl < maxFireRate)
+            if (statToUpgrade == (int)eeBaneStats.FireRate && sGunFireRateLvl < maxFireRate)
             {
                 int calcCost = CalculateCost(sGunFireRateLvl, costFireRate);
                 if (calcCost <= GameManager.playerSouls)
