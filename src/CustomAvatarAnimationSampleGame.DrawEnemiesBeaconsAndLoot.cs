@@ -58,7 +58,7 @@ namespace TheNeverEndingGame
                     effect.Parameters["LightPosition"].SetValue(lightPosition);
                     if (isGun == false)
                     {
-                        if (LevelManager.currentLevel != 0)
+                        if (LevelManager.currentLevel != (int)LevelManager.enumLevelNames.TITLE_SCREEN)
                         {
                             // Dimmer palette for this phase. Sin/8 moves each channel by up to
                             // ±0.125 around (0.5, 0.3, 0.5). Adding count shifts the phase so
@@ -72,7 +72,7 @@ namespace TheNeverEndingGame
                                 effect.Parameters["AmbientLightColor"].SetValue(new Vector4(0.75f + (float)System.Math.Sin(count + rotate) / 3, 0.75f + (float)System.Math.Sin(count + 2 * rotate) / 3, 0.75f + (float)System.Math.Sin(count + 4 * rotate) / 3, 1));
                         }
                         // Level 0 always uses the bright palette, whatever phaseToggle is.
-                        if (LevelManager.currentLevel == 0)
+                        if (LevelManager.currentLevel == (int)LevelManager.enumLevelNames.TITLE_SCREEN)
                         {
                             effect.Parameters["AmbientLightColor"].SetValue(new Vector4(0.75f + (float)System.Math.Sin(count + rotate) / 3, 0.75f + (float)System.Math.Sin(count + 2 * rotate) / 3, 0.75f + (float)System.Math.Sin(count + 4 * rotate) / 3, 1));
                         }
@@ -202,14 +202,14 @@ namespace TheNeverEndingGame
                     effect.Parameters["LightPosition"].SetValue(lightPosition);
                     if (isGun == false)
                     {
-                        if (LevelManager.currentLevel != 0)
+                        if (LevelManager.currentLevel != (int)LevelManager.enumLevelNames.TITLE_SCREEN)
                         {
                             if (GameManager.phaseToggle)
                                 effect.Parameters["AmbientLightColor"].SetValue(new Vector4(0.5f + (float)System.Math.Sin(count + rotate) / 8, 0.3f + (float)System.Math.Sin(count + 2 * rotate) / 8, 0.5f + (float)System.Math.Sin(count + 4 * rotate) / 8, 1));
                             if (!GameManager.phaseToggle)
                                 effect.Parameters["AmbientLightColor"].SetValue(new Vector4(0.75f + (float)System.Math.Sin(count + rotate) / 3, 0.75f + (float)System.Math.Sin(count + 2 * rotate) / 3, 0.75f + (float)System.Math.Sin(count + 4 * rotate) / 3, 1));
                         }
-                        if (LevelManager.currentLevel == 0)
+                        if (LevelManager.currentLevel == (int)LevelManager.enumLevelNames.TITLE_SCREEN)
                         {
                             effect.Parameters["AmbientLightColor"].SetValue(new Vector4(0.75f + (float)System.Math.Sin(count + rotate) / 3, 0.75f + (float)System.Math.Sin(count + 2 * rotate) / 3, 0.75f + (float)System.Math.Sin(count + 4 * rotate) / 3, 1));
                         }
@@ -276,14 +276,14 @@ namespace TheNeverEndingGame
                     effect.Parameters["LightPosition"].SetValue(lightPosition);
                     if (isGun == false)
                     {
-                        if (LevelManager.currentLevel != 0)
+                        if (LevelManager.currentLevel != (int)LevelManager.enumLevelNames.TITLE_SCREEN)
                         {
                             if (GameManager.phaseToggle)
                                 effect.Parameters["AmbientLightColor"].SetValue(new Vector4(0.5f + (float)System.Math.Sin(count + rotate) / 8, 0.3f + (float)System.Math.Sin(count + 2 * rotate) / 8, 0.5f + (float)System.Math.Sin(count + 4 * rotate) / 8, 1));
                             if (!GameManager.phaseToggle)
                                 effect.Parameters["AmbientLightColor"].SetValue(new Vector4(0.75f + (float)System.Math.Sin(count + rotate) / 3, 0.75f + (float)System.Math.Sin(count + 2 * rotate) / 3, 0.75f + (float)System.Math.Sin(count + 4 * rotate) / 3, 1));
                         }
-                        if (LevelManager.currentLevel == 0)
+                        if (LevelManager.currentLevel == (int)LevelManager.enumLevelNames.TITLE_SCREEN)
                         {
                             effect.Parameters["AmbientLightColor"].SetValue(new Vector4(0.75f + (float)System.Math.Sin(count + rotate) / 3, 0.75f + (float)System.Math.Sin(count + 2 * rotate) / 3, 0.75f + (float)System.Math.Sin(count + 4 * rotate) / 3, 1));
                         }
@@ -349,14 +349,14 @@ namespace TheNeverEndingGame
                     effect.Parameters["LightPosition"].SetValue(lightPosition);
                     if (isGun == false)
                     {
-                        if (LevelManager.currentLevel != 0)
+                        if (LevelManager.currentLevel != (int)LevelManager.enumLevelNames.TITLE_SCREEN)
                         {
                             if (GameManager.phaseToggle)
                                 effect.Parameters["AmbientLightColor"].SetValue(new Vector4(0.5f + (float)System.Math.Sin(count + rotate) / 8, 0.3f + (float)System.Math.Sin(count + 2 * rotate) / 8, 0.5f + (float)System.Math.Sin(count + 4 * rotate) / 8, 1));
                             if (!GameManager.phaseToggle)
                                 effect.Parameters["AmbientLightColor"].SetValue(new Vector4(0.75f + (float)System.Math.Sin(count + rotate) / 3, 0.75f + (float)System.Math.Sin(count + 2 * rotate) / 3, 0.75f + (float)System.Math.Sin(count + 4 * rotate) / 3, 1));
                         }
-                        if (LevelManager.currentLevel == 0)
+                        if (LevelManager.currentLevel == (int)LevelManager.enumLevelNames.TITLE_SCREEN)
                         {
                             effect.Parameters["AmbientLightColor"].SetValue(new Vector4(0.75f + (float)System.Math.Sin(count + rotate) / 3, 0.75f + (float)System.Math.Sin(count + 2 * rotate) / 3, 0.75f + (float)System.Math.Sin(count + 4 * rotate) / 3, 1));
                         }
@@ -422,14 +422,14 @@ namespace TheNeverEndingGame
                     effect.Parameters["LightPosition"].SetValue(lightPosition);
                     if (isGun == false)
                     {
-                        if (LevelManager.currentLevel != 0)
+                        if (LevelManager.currentLevel != (int)LevelManager.enumLevelNames.TITLE_SCREEN)
                         {
                             if (GameManager.phaseToggle)
                                 effect.Parameters["AmbientLightColor"].SetValue(new Vector4(0.5f + (float)System.Math.Sin(count + rotate) / 8, 0.3f + (float)System.Math.Sin(count + 2 * rotate) / 8, 0.5f + (float)System.Math.Sin(count + 4 * rotate) / 8, 1));
                             if (!GameManager.phaseToggle)
                                 effect.Parameters["AmbientLightColor"].SetValue(new Vector4(0.75f + (float)System.Math.Sin(count + rotate) / 3, 0.75f + (float)System.Math.Sin(count + 2 * rotate) / 3, 0.75f + (float)System.Math.Sin(count + 4 * rotate) / 3, 1));
                         }
-                        if (LevelManager.currentLevel == 0)
+                        if (LevelManager.currentLevel == (int)LevelManager.enumLevelNames.TITLE_SCREEN)
                         {
                             effect.Parameters["AmbientLightColor"].SetValue(new Vector4(0.75f + (float)System.Math.Sin(count + rotate) / 3, 0.75f + (float)System.Math.Sin(count + 2 * rotate) / 3, 0.75f + (float)System.Math.Sin(count + 4 * rotate) / 3, 1));
                         }

@@ -67,7 +67,7 @@ namespace TheNeverEndingGame
                     {
                         // Level 0 always takes the bright cycle. Other levels pick the dim or
                         // bright cycle by phaseToggle.
-                        if (LevelManager.currentLevel != 0)
+                        if (LevelManager.currentLevel != (int)LevelManager.enumLevelNames.TITLE_SCREEN)
                         {
                             // Dim cycle: red swings between 0.375 and 0.625, green between 0.175
                             // and 0.425, and blue between 0.375 and 0.625. The three channels move
@@ -79,7 +79,7 @@ namespace TheNeverEndingGame
                             if (!GameManager.phaseToggle)
                                 effect.Parameters["AmbientLightColor"].SetValue(new Vector4(0.75f + (float)Math.Sin(count + rotate) / 3.0f, 0.75f + (float)Math.Sin(count + 2.0f * rotate) / 3.0f, 0.75f + (float)Math.Sin(count + 4.0f * rotate) / 3.0f, 1.0f));
                         }
-                        if (LevelManager.currentLevel == 0)
+                        if (LevelManager.currentLevel == (int)LevelManager.enumLevelNames.TITLE_SCREEN)
                         {
                             effect.Parameters["AmbientLightColor"].SetValue(new Vector4(0.75f + (float)Math.Sin(count + rotate) / 3.0f, 0.75f + (float)Math.Sin(count + 2.0f * rotate) / 3.0f, 0.75f + (float)Math.Sin(count + 4.0f * rotate) / 3.0f, 1.0f));
                         }
@@ -153,14 +153,14 @@ namespace TheNeverEndingGame
                     effect.Parameters["LightPosition"].SetValue(lightPosition);
                     if (!isGun)
                     {
-                        if (LevelManager.currentLevel != 0)
+                        if (LevelManager.currentLevel != (int)LevelManager.enumLevelNames.TITLE_SCREEN)
                         {
                             if (GameManager.phaseToggle)
                                 effect.Parameters["AmbientLightColor"].SetValue(new Vector4(0.5f + (float)Math.Sin(count + rotate) / 8.0f, 0.3f + (float)Math.Sin(count + 2.0f * rotate) / 8.0f, 0.5f + (float)Math.Sin(count + 4.0f * rotate) / 8.0f, 1.0f));
                             if (!GameManager.phaseToggle)
                                 effect.Parameters["AmbientLightColor"].SetValue(new Vector4(0.75f + (float)Math.Sin(count + rotate) / 3.0f, 0.75f + (float)Math.Sin(count + 2.0f * rotate) / 3.0f, 0.75f + (float)Math.Sin(count + 4.0f * rotate) / 3.0f, 1.0f));
                         }
-                        if (LevelManager.currentLevel == 0)
+                        if (LevelManager.currentLevel == (int)LevelManager.enumLevelNames.TITLE_SCREEN)
                         {
                             effect.Parameters["AmbientLightColor"].SetValue(new Vector4(0.75f + (float)Math.Sin(count + rotate) / 3.0f, 0.75f + (float)Math.Sin(count + 2.0f * rotate) / 3.0f, 0.75f + (float)Math.Sin(count + 4.0f * rotate) / 3.0f, 1.0f));
                         }
@@ -239,14 +239,14 @@ namespace TheNeverEndingGame
                     effect.Parameters["LightPosition"].SetValue(lightPosition);
                     if (!isGun)
                     {
-                        if (LevelManager.currentLevel != 0)
+                        if (LevelManager.currentLevel != (int)LevelManager.enumLevelNames.TITLE_SCREEN)
                         {
                             if (GameManager.phaseToggle)
                                 effect.Parameters["AmbientLightColor"].SetValue(new Vector4(0.5f + (float)Math.Sin(count + rotate) / 8.0f, 0.3f + (float)Math.Sin(count + 2.0f * rotate) / 8.0f, 0.5f + (float)Math.Sin(count + 4.0f * rotate) / 8.0f, 1.0f));
                             if (!GameManager.phaseToggle)
                                 effect.Parameters["AmbientLightColor"].SetValue(new Vector4(0.75f + (float)Math.Sin(count + rotate) / 3.0f, 0.75f + (float)Math.Sin(count + 2.0f * rotate) / 3.0f, 0.75f + (float)Math.Sin(count + 4.0f * rotate) / 3.0f, 1.0f));
                         }
-                        if (LevelManager.currentLevel == 0)
+                        if (LevelManager.currentLevel == (int)LevelManager.enumLevelNames.TITLE_SCREEN)
                         {
                             effect.Parameters["AmbientLightColor"].SetValue(new Vector4(0.75f + (float)Math.Sin(count + rotate) / 3.0f, 0.75f + (float)Math.Sin(count + 2.0f * rotate) / 3.0f, 0.75f + (float)Math.Sin(count + 4.0f * rotate) / 3.0f, 1.0f));
                         }
@@ -314,14 +314,14 @@ namespace TheNeverEndingGame
                     effect.Parameters["LightPosition"].SetValue(lightPosition);
                     if (!isGun)
                     {
-                        if (LevelManager.currentLevel != 0)
+                        if (LevelManager.currentLevel != (int)LevelManager.enumLevelNames.TITLE_SCREEN)
                         {
                             if (GameManager.phaseToggle)
                                 effect.Parameters["AmbientLightColor"].SetValue(new Vector4(0.5f + (float)Math.Sin(count + rotate) / 8.0f, 0.3f + (float)Math.Sin(count + 2.0f * rotate) / 8.0f, 0.5f + (float)Math.Sin(count + 4.0f * rotate) / 8.0f, 1.0f));
                             if (!GameManager.phaseToggle)
                                 effect.Parameters["AmbientLightColor"].SetValue(new Vector4(0.75f + (float)Math.Sin(count + rotate) / 3.0f, 0.75f + (float)Math.Sin(count + 2.0f * rotate) / 3.0f, 0.75f + (float)Math.Sin(count + 4.0f * rotate) / 3.0f, 1.0f));
                         }
-                        if (LevelManager.currentLevel == 0)
+                        if (LevelManager.currentLevel == (int)LevelManager.enumLevelNames.TITLE_SCREEN)
                         {
                             effect.Parameters["AmbientLightColor"].SetValue(new Vector4(0.75f + (float)Math.Sin(count + rotate) / 3.0f, 0.75f + (float)Math.Sin(count + 2.0f * rotate) / 3.0f, 0.75f + (float)Math.Sin(count + 4.0f * rotate) / 3.0f, 1.0f));
                         }

@@ -72,7 +72,7 @@ namespace TheNeverEndingGame
 
                     if (!isGun)
                     {
-                        if (LevelManager.currentLevel != 0)
+                        if (LevelManager.currentLevel != (int)LevelManager.enumLevelNames.TITLE_SCREEN)
                         {
                             // This gives a dim, tinted ambient that pulses around (.5, .3, .5) by
                             // plus or minus 1/8. Red covers .375 to .625 and green .175 to .425.
@@ -86,7 +86,7 @@ namespace TheNeverEndingGame
 
                         }
                         // Level 0 always uses the bright pulse, whatever phaseToggle is set to.
-                        if (LevelManager.currentLevel == 0)
+                        if (LevelManager.currentLevel == (int)LevelManager.enumLevelNames.TITLE_SCREEN)
                         {
                             currentEffect.Parameters["AmbientLightColor"].SetValue(new Vector4(.75f + (float)Math.Sin(((count)) + rotate) / 3, .75f + (float)Math.Sin(((count)) + rotate * 2) / 3, .75f + (float)Math.Sin(((count)) + rotate * 4) / 3, 1));
                         }
@@ -163,14 +163,14 @@ namespace TheNeverEndingGame
 
                     if (!isGun)
                     {
-                        if (LevelManager.currentLevel != 0)
+                        if (LevelManager.currentLevel != (int)LevelManager.enumLevelNames.TITLE_SCREEN)
                         {
                             if (GameManager.phaseToggle) currentEffect.Parameters["AmbientLightColor"].SetValue(new Vector4(.5f + (float)Math.Sin(((count)) + rotate) / 8, .3f + (float)Math.Sin(((count)) + rotate * 2) / 8, .5f + (float)Math.Sin(((count)) + rotate * 4) / 8, 1));
 
                             if (!GameManager.phaseToggle) currentEffect.Parameters["AmbientLightColor"].SetValue(new Vector4(.75f + (float)Math.Sin(((count)) + rotate) / 3, .75f + (float)Math.Sin(((count)) + rotate * 2) / 3, .75f + (float)Math.Sin(((count)) + rotate * 4) / 3, 1));
 
                         }
-                        if (LevelManager.currentLevel == 0)
+                        if (LevelManager.currentLevel == (int)LevelManager.enumLevelNames.TITLE_SCREEN)
                         {
                             currentEffect.Parameters["AmbientLightColor"].SetValue(new Vector4(.75f + (float)Math.Sin(((count)) + rotate) / 3, .75f + (float)Math.Sin(((count)) + rotate * 2) / 3, .75f + (float)Math.Sin(((count)) + rotate * 4) / 3, 1));
                         }
@@ -236,14 +236,14 @@ namespace TheNeverEndingGame
 
                     if (!isGun)
                     {
-                        if (LevelManager.currentLevel != 0)
+                        if (LevelManager.currentLevel != (int)LevelManager.enumLevelNames.TITLE_SCREEN)
                         {
                             if (GameManager.phaseToggle) currentEffect.Parameters["AmbientLightColor"].SetValue(new Vector4(.5f + (float)Math.Sin(((count)) + rotate) / 8, .3f + (float)Math.Sin(((count)) + rotate * 2) / 8, .5f + (float)Math.Sin(((count)) + rotate * 4) / 8, 1));
 
                             if (!GameManager.phaseToggle) currentEffect.Parameters["AmbientLightColor"].SetValue(new Vector4(.75f + (float)Math.Sin(((count)) + rotate) / 3, .75f + (float)Math.Sin(((count)) + rotate * 2) / 3, .75f + (float)Math.Sin(((count)) + rotate * 4) / 3, 1));
 
                         }
-                        if (LevelManager.currentLevel == 0)
+                        if (LevelManager.currentLevel == (int)LevelManager.enumLevelNames.TITLE_SCREEN)
                         {
                             currentEffect.Parameters["AmbientLightColor"].SetValue(new Vector4(.75f + (float)Math.Sin(((count)) + rotate) / 3, .75f + (float)Math.Sin(((count)) + rotate * 2) / 3, .75f + (float)Math.Sin(((count)) + rotate * 4) / 3, 1));
                         }
