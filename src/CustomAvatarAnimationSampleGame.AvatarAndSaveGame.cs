@@ -60,8 +60,8 @@ namespace TheNeverEndingGame
 
                 // Between -.05 and .05 the facing keeps its previous value. It is not updated at
                 // all while ship.aniState is 3.
-                if (aniDir.X < -.05f) GameManager.directionFacing = 0;
-                if (aniDir.X > .05f) GameManager.directionFacing = 1;
+                if (aniDir.X < -.05f) GameManager.directionFacing = (int)eeDirectionsFacing.Left;
+                if (aniDir.X > .05f) GameManager.directionFacing = (int)eeDirectionsFacing.Right;
 
             }
 

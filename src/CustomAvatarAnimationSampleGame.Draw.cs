@@ -317,7 +317,7 @@ namespace TheNeverEndingGame
                     List<Matrix> temp = new List<Matrix>();
                     // Only the first 71 avatar bones are copied, so avatarBones must hold at least
                     // 71 entries.
-                    for (var i = 0; i < 71; i += 1)
+                    for (var i = 0; i < AvatarRenderer.BoneCount; i += 1)
                     {
                         temp.Add(avatarBones[i]);
                     }
@@ -632,12 +632,12 @@ namespace TheNeverEndingGame
                     {
                         loot.showItemCollectedCurrent++;
 
-                        if (loot.lootTypeCollected == 0)
+                        if (loot.lootTypeCollected == (int)eeLoots.Soul)
                         {
                             spriteBatch.DrawString(spriteFountN, "+" + loot.showItemValue.ToString() + " Resources", new Vector2(614.39996f, 467.99997f), Color.Lerp(Color.Black, Color.Transparent, an));
                             spriteBatch.DrawString(spriteFountN, "+" + loot.showItemValue.ToString() + " Resources", new Vector2(614.39996f, 467.99997f)+new Vector2(1,1), Color.Lerp(Color.White, Color.Red, 0));
                         }
-                        if (loot.lootTypeCollected == 1)
+                        if (loot.lootTypeCollected == (int)eeLoots.Rune)
                         {
                             // The rune name is roughly centred at 696 by assuming 8 pixels per
                             // character. A 10-character name starts at x 616.32.

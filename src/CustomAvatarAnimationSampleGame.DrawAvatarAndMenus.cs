@@ -64,16 +64,16 @@ namespace TheNeverEndingGame
                 float tempAng = 0;
                 // Facing 0 turns -90 degrees and facing 1 turns +90 degrees. Any other value
                 // leaves the angle at 0.
-                if (GameManager.directionFacing == 0)
+                if (GameManager.directionFacing == (int)eeDirectionsFacing.Left)
                     tempAng = -(MathHelper.PiOver2);
-                if (GameManager.directionFacing == 1)
+                if (GameManager.directionFacing == (int)eeDirectionsFacing.Right)
                     tempAng = (MathHelper.PiOver2);
 
                 avatarRenderer.World = GetAvatarMat();
                 List<Matrix> bonesWorldSpace = new List<Matrix>();
                 int i = 0;
                 // The avatar skeleton has 71 bones, and the renderer expects one matrix per bone.
-                while (i < 71)
+                while (i < AvatarRenderer.BoneCount)
                 {
                     bonesWorldSpace.Add(avatarBones[i]);
                     i++;
@@ -109,7 +109,7 @@ namespace TheNeverEndingGame
             IList<Matrix> bindPose = renderer.BindPose;
             IList<Matrix> list = avatarBones.ToList<Matrix>();
             IList<int> parentBones = renderer.ParentBones;
-            for (int i = 0; i < 71; i++)
+            for (int i = 0; i < AvatarRenderer.BoneCount; i++)
             {
                 Matrix parent = (parentBones[i] != -1) ? boneToUpdate[parentBones[i]] : GetAvatarMat();
 

@@ -117,10 +117,10 @@ namespace TheNeverEndingGame
             //bloom effect :|
             bloom.Settings = BloomSettings.PresetSettings[1];
 
-            songs[0] = Content.Load<Song>(@"audio/zM");//intro
+            songs[(int)eeSongs.menu] = Content.Load<Song>(@"audio/zM");//intro
             // Slots 1 and 2 hold the same song asset.
-            songs[1] = Content.Load<Song>(@"audio/MS");
-            songs[2] = Content.Load<Song>(@"audio/MS");
+            songs[(int)eeSongs.game1] = Content.Load<Song>(@"audio/MS");
+            songs[(int)eeSongs.game2] = Content.Load<Song>(@"audio/MS");
 
             // Sound slots 0 and higher than 17 are not loaded here, and 17 is set out of numeric
             // order.
@@ -259,8 +259,8 @@ namespace TheNeverEndingGame
 
             // The list is pre-filled with 71 identity matrices so that indexed writes by bone
             // number work straight away; a model with more bones would index past the end.
-            bonesWorldSpace = new List<Matrix>(71); // 71 is the bone count on the dude model.
-            for (int i = 0; i < 71; i++)
+            bonesWorldSpace = new List<Matrix>(AvatarRenderer.BoneCount);
+            for (int i = 0; i < AvatarRenderer.BoneCount; i++)
                 bonesWorldSpace.Add(Matrix.Identity);
 
             // All three treasure slots share the one cached sphnE2 model, so changing effect

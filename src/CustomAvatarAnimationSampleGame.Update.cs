@@ -277,7 +277,7 @@ namespace TheNeverEndingGame
                 {
                     cameraArc = -0.07119868f;
                 }
-                if (LevelManager.currentLevel == 0 && GameManager.gamePlus == false) { SoundManager.playSongNow = true; SoundManager.song2Play = 2; }
+                if (LevelManager.currentLevel == 0 && GameManager.gamePlus == false) { SoundManager.playSongNow = true; SoundManager.song2Play = (int)eeSongs.game2; }
 
                 // phaseToggle flips each time this block runs, so the bloom preset alternates
                 // between 1 and 0. On level 0 it is forced back to 0.
@@ -356,7 +356,7 @@ namespace TheNeverEndingGame
                         this.rotate = 0;
 
                         SoundManager.playSongNow = true;
-                        SoundManager.song2Play = 0;
+                        SoundManager.song2Play = (int)eeSongs.menu;
 
                         bloom.Settings = BloomSettings.PresetSettings[1];
 
@@ -491,8 +491,8 @@ namespace TheNeverEndingGame
             // When zoomed out, the scale goes from 2.35 to 5.35. The avatar is also raised by 15
             // and moved by 2.6 on Z instead of 1.1.
             if (GameManager.cameraZoomOut) BigOffset = 3;
-            if (GameManager.directionFacing == 0) { turnTime = MathHelper.PiOver2 * -1; }
-            if (GameManager.directionFacing == 1) { turnTime = MathHelper.PiOver2; }
+            if (GameManager.directionFacing == (int)eeDirectionsFacing.Left) { turnTime = MathHelper.PiOver2 * -1; }
+            if (GameManager.directionFacing == (int)eeDirectionsFacing.Right) { turnTime = MathHelper.PiOver2; }
 
            return Matrix.Identity * Matrix.CreateScale(2.35f + BigOffset) * Matrix.CreateRotationX(MathHelper.PiOver2 * -1)
      * Matrix.CreateRotationZ(turnTime) * Matrix.CreateTranslation(this.ship.World.Translation+new Vector3(0,BigOffset*5,1.1f+BigOffset/2));
