@@ -437,8 +437,7 @@ namespace TheNeverEndingGame
             ResetRuneEffects();
             foreach (int eRun in equippedRunes)
             {
-                // Indices 2 to 6 are enchantment bonuses; rune 19 adds 5 only to index 2, as does
-                // rune 12 with 2, so index 2 appears to stand for "all enchantments".
+                // Effects 2 to 6 are enchantment bonuses; BoostAllSkills counts for all four spells.
                 if (eRun == (int)eeRunes.DivineRetribution)
                 {
                     runeEffects[(int)eeRuneEffects.BoostSingleFoc] += 5;
